@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BuffOnOff : AutoMakeOnOff
+{
+    public Ad_MakeDouble _callBack;
+
+    protected override void AutoStart()
+    {
+        _callBack.AdBuffEnd();
+    }
+}

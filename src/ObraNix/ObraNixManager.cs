@@ -1,0 +1,7 @@
+using UnityEngine;
+using EvdeLia;
+
+namespace ObraNix
+{
+    public delegate void ObraNixDelegate();
+}

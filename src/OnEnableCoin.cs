@@ -1,0 +1,18 @@
+/*
+ * Raises the static CheckCoinEvent every time this object is enabled, so subscribers can react
+ * whenever it is shown.
+ */
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class OnEnableCoin : MonoBehaviour
+{
+    public delegate void ShopCoinEventHandler();
+    public static event ShopCoinEventHandler CheckCoinEvent;
+   
+    private void OnEnable()
+    {
+        CheckCoinEvent();
+    }
+}
