@@ -68,7 +68,7 @@ public class MonsterDamage : MonoBehaviour
 		_bossTimer._bossHp			= _maxHp;
 	}
 
-	public void Damaged (bool cri, double damage, int attackKind, PlayerState player)
+	public void Damaged (bool cri, double damage, int attackKind, PlayerState player = null)
 	{
 		_curHp -= damage;
 		
