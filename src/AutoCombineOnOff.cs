@@ -7,5 +7,6 @@ public class AutoCombineOnOff : AutoMakeOnOff
         //다시 시간을 리셋해주고
         _remainTime = _delayTime;
         _gameManager.AutoCombineButton(_gameManager._curTap);
+        StartCoroutine(AutoTimerCountCoroutine());
     }
 }

@@ -42,5 +42,6 @@ public class AutoMakeOnOff : MonoBehaviour
         _remainTime = _delayTime;
 
         _gameManager.AutoMakeButton(_gameManager._curTap);
+        StartCoroutine(AutoTimerCountCoroutine());
     }
 }

@@ -22,7 +22,7 @@ public class IntroManager : MonoBehaviour
     private bool _gDRPOk;
 
     public bool _firstVisit;
-    private string _nickName;
+    private string _nickName = "Guest";
     private int _langNum;
     private int _sceneProccess;
     private string _saveFileName = "Save.txt?tag=";

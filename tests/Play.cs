@@ -40,6 +40,7 @@ namespace Tests
             Save("PFir", true);
             Save("LangNum", 0);
             foreach (var t in tags) Save(t.tag, t.value);
+            File.WriteAllText(Path.Combine(Data, "Permissions.txt"), "READ_EXTERNAL_STORAGE\n");
             return this;
         }
 
@@ -56,6 +57,34 @@ namespace Tests
             }
             return this;
         }
+
+        public Play Unsave(string tag)
+        {
+            Application.persistentDataPath = Data;
+            ES2.Delete("Save.txt?tag=" + tag);
+            return this;
+        }
+
+        /// <summary>Items of one type on the field, tier by tier (a "LC"/"FLv" save).</summary>
+        public Play Items(int type, params int[] tiers)
+        {
+            Save("LC" + type, tiers.Length).Save("CurPN" + type, tiers.Length);
+            for (int i = 0; i < tiers.Length; i++) Save(type + "FLv" + i, tiers[i]);
+            return Save("MMTLv" + type, System.Linq.Enumerable.Max(tiers));
+        }
+
+        /// <summary>Live items in a tab folder (all of them, or those named).</summary>
+        public int Count(string tab, string name = null)
+        {
+            int n = 0;
+            foreach (Transform t in Find(tab).transform)
+            {
+                if (t.gameObject.activeSelf && (name == null ? t.CompareTag("Equip") : t.name == name)) n++;
+            }
+            return n;
+        }
+
+        public string Text(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
         public string Do(params string[] commands)
         {

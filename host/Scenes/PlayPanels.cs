@@ -257,6 +257,7 @@ namespace Host
             return Upgrade<T>(name, 0, "Up", saveNum, u =>
             {
                 u._autoMakeOnOff = timer;
+                timer._delayTime = delay;
                 u._initDataFloat = delay;
                 u._calculNumFloat = -delay / 40f;
                 u._priceFloat = 1.5f;

@@ -38,7 +38,7 @@ namespace Host
             p._equipPopUpBtn.Also(p._equipPopUpBtn, "set_enabled", false);
 
             p._newsPopUp = Pop("NewsPopUp");
-            Ani("NewsCloseBtn", p._newsPopUp.transform, 53, p._newsPopUp);
+            Ani("NewsCloseBtn", p._newsPopUp.transform, 8, p._newsPopUp).Also(_offAddCoin, "NewsPopUpEnd");
             p._bookPopUp = Pop("BookPopUp");
             p._bookTitleText = Text("BookTitle", p._bookPopUp.transform);
             p._bookImage = Image("BookImage", p._bookPopUp.transform);
@@ -123,6 +123,7 @@ namespace Host
             Ani("UpdateBtn", p._updatePopUp.transform, 54, p._updatePopUp);
             p._crossProPopUp = Pop("CrossProPopUp");
             Button("CrossProBtn", p._crossProPopUp.transform, _renrevia, "ClickCrossPromotion");
+            Ani("CrossProCloseBtn", p._crossProPopUp.transform, 53, p._crossProPopUp);
             p._copyIdPopUpAni = Popup("CopyIdPopUp", layer, "Caution", 1.5f);
             Text("CopyIdText", p._copyIdPopUpAni.transform, "ID copied.");
             p._couponMailPopUp = Pop("CouponMailPopUp");

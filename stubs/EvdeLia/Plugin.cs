@@ -39,12 +39,16 @@ namespace EvdeLia
             _nickname = nickname;
         }
 
-        /// <summary>Runs the server's work now (unless offline) and delivers the answer on a later frame.</summary>
+        /// <summary>Runs the server's work now (offline: INTERNET, no user: FAILED) and answers on a later frame.</summary>
         void Answer(EvdeLiaDelegate to, Func<ServerData, Dictionary<string, object>, ResultType> work)
         {
             var dic = new Dictionary<string, object>();
             ResultType status = ResultType.INTERNET;
             if (Application.internetReachability != NetworkReachability.NotReachable)
+            {
+                status = ResultType.FAILED;
+            }
+            if (status == ResultType.FAILED && _user != null)
             {
                 ServerData data = ServerData.Load();
                 status = work(data, dic);
