@@ -181,6 +181,11 @@ namespace Host
         static void Show(string under, StringWriter o)
         {
             GameObject root = under == null ? null : Find(under);
+            if (under != null && root == null)
+            {
+                o.WriteLine("no " + under);
+                return;
+            }
             foreach (GameObject go in Engine.AllObjects())
             {
                 if (!go.activeInHierarchy || root != null && !Below(go.transform, root.transform)) continue;

@@ -58,6 +58,15 @@ namespace Tests
             return this;
         }
 
+        /// <summary>A returning player's start: Intro (sign-in) into Play.</summary>
+        public Play FromIntro()
+        {
+            Boot();
+            Do("wait 3.5", "tap PlayBtn", "wait 5.5");
+            Assert.Equal("Play", Engine.SceneName);
+            return this;
+        }
+
         public Play Unsave(string tag)
         {
             Application.persistentDataPath = Data;
