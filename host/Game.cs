@@ -45,8 +45,6 @@ namespace Host
 
             Scenes.Register();
             Engine.LoadScene(settings.Scene);
-            // The Tapjoy plugin connects by itself when the app starts.
-            TapjoyUnity.Tapjoy.Connect();
             Engine.Step(Step);
             return "scene " + Engine.SceneName;
         }

@@ -29,9 +29,7 @@ public class Ad_CoinDouble : Ad_MakeDouble
         _gameManager._rewardCoin = 0;
         _buffIcon.gameObject.SetActive(false);
         _generator.MonsterCoinCalculate();
-        // loadData is set only in the base TimeLoad, so TimeLoad must run before this buff can
-        // end.
-        if (loadData.TagExists(_saveName + _saveNum))
+        if (ES2.Exists(_saveFileName + _saveName + _saveNum))
         {
             ES2.Delete(_saveFileName + _saveName + _saveNum);
         }

@@ -26,7 +26,7 @@ public class Ad_MakeDouble : MonoBehaviour
     public string _saveNum;
 
     /// <summary>
-    /// Assigned only in TimeLoad and read by AdBuffEnd, so TimeLoad must run before any buff ends.
+    /// Assigned in TimeLoad: the save as it was loaded.
     /// </summary>
     protected ES2Data loadData;
     protected string _saveFileName = "Save.txt?tag=";
@@ -77,7 +77,7 @@ public class Ad_MakeDouble : MonoBehaviour
         _buffIcon.gameObject.SetActive(false);
         _gameManager.MakeSpeedCalculate();
         // The saved tag is removed so that a later TimeLoad does not restart an ended buff.
-        if (loadData.TagExists(_saveName + _saveNum))
+        if (ES2.Exists(_saveFileName + _saveName + _saveNum))
         {
             ES2.Delete(_saveFileName + _saveName + _saveNum);
         }

@@ -31,7 +31,7 @@ public class Ad_SpeedDouble : Ad_MakeDouble
         _buffIcon.gameObject.SetActive(false);
         _playerState.AttackSpeedCalculate();
         _playerState.MoveSpeedCalculate();
-        if (loadData.TagExists(_saveName + _saveNum))
+        if (ES2.Exists(_saveFileName + _saveName + _saveNum))
         {
             ES2.Delete(_saveFileName + _saveName + _saveNum);
         }

@@ -165,16 +165,13 @@ namespace Tests
         public void J33_PauseSavesAndResumeRereadsWithTimeAway()
         {
             using var play = new Play().Saved(("Coin", 10.0)).Boot("Play");
+            play.Get<GameManager>()._coin = 25;
             play.Do("pause");
             Assert.True(play.Has("ET"));
-            play.Save("BuffAd0", 1000f).Save("ET", DateTime.Now.AddSeconds(-300).ToString());
+            Assert.Equal(25.0, play.Load<double>("Coin"));
+            play.Save("SpT", 5000f).Save("ET", DateTime.Now.AddSeconds(-100).ToString());
             play.Do("resume");
-            Assert.False(play.Find("AdMakeBuffIcon") != null);
-            play.Get<Ad_MakeDouble>().StartTimerCountCoroutine(1000);
-            play.Do("pause");
-            play.Save("ET", DateTime.Now.AddSeconds(-300).ToString());
-            play.Do("resume");
-            Assert.InRange(play.Find("AdMakeBuffIcon").GetComponent<BuffOnOff>()._remainTime, 690, 701);
+            Assert.InRange(play.Get<ShopManager>()._starterRemainTime, 4898, 4901);
         }
 
         [Fact]

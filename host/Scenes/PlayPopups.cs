@@ -168,13 +168,15 @@ namespace Host
             _popUp._goblinePopUp = popUp;
             _popUp._goblineSet = Many(4, i => Ui("GoblinSet" + i, popUp.transform, false));
             Transform offers = _popUp._goblineSet[0].transform;
+            // The offers are rolled while the popup is still closed, so their logic sits on active holders.
             GoblineShop Offer(string name, Transform parent, int buyNum)
             {
-                GoblineShop g = Ui(name, parent).AddComponent<GoblineShop>();
-                g._priceText = Text(name + "Price", g.transform);
-                g._itemImage = Image(name + "Image", g.transform);
-                g._buyCheck = new[] { Text(name + "Bought", g.transform, "Bought", false).gameObject };
-                Button buy = Ani(name + "Btn", g.transform, buyNum);
+                GoblineShop g = Obj(name, _logic).AddComponent<GoblineShop>();
+                Transform ui = Ui(name + "Offer", parent).transform;
+                g._priceText = Text(name + "Price", ui);
+                g._itemImage = Image(name + "Image", ui);
+                g._buyCheck = new[] { Text(name + "Bought", ui, "Bought", false).gameObject };
+                Button buy = Ani(name + "Btn", ui, buyNum);
                 buy.GetComponent<BtnAni>()._goblineShop = g;
                 g._priceBtn = new[] { buy.gameObject };
                 return g;
@@ -184,16 +186,25 @@ namespace Host
                 Offer("GoblinEquipPack", offers, 59), Offer("GoblinDiaItem1", offers, 60), Offer("GoblinDiaItem2", offers, 60),
                 Offer("GoblinDiaItem3", offers, 60), Offer("GoblinCoinItem1", offers, 61), Offer("GoblinCoinItem2", offers, 61)
             };
-            _ad._goblineNum1 = new[] { _ad._goblineItemNum[0].gameObject, _ad._goblineItemNum[1].gameObject };
+            _ad._goblineNum1 = new[] { Find(offers, "GoblinEquipPackOffer"), Find(offers, "GoblinDiaItem1Offer") };
             int[] packButtons = { 58, 63, 67 };
-            GoblineShop set = Ui("GoblinSetShop", popUp.transform).AddComponent<GoblineShop>();
-            set._priceText = Text("GoblinSetPrice", set.transform);
-            set._itemImage = Image("GoblinSetImage", set.transform);
+            GoblineShop set = Obj("GoblinSetShop", _logic).AddComponent<GoblineShop>();
+            set._priceText = Text("GoblinSetPrice", popUp.transform);
+            set._itemImage = Image("GoblinSetImage", popUp.transform);
             set._buyCheck = new GameObject[0];
             set._priceBtn = Many(3, i => Ani("GoblinPack" + (i + 1) + "Btn", _popUp._goblineSet[i + 1].transform, packButtons[i]).gameObject);
             _popUp._goblineShop = set;
             _shop._goblineShop = new[] { set, _ad._goblineItemNum[0] };
             Ani("GoblinCloseBtn", popUp.transform, 8, popUp);
+        }
+
+        static GameObject Find(Transform parent, string name)
+        {
+            foreach (Transform t in parent)
+            {
+                if (t.name == name) return t.gameObject;
+            }
+            return null;
         }
     }
 }

@@ -120,6 +120,8 @@ namespace Host
             _saveLoad._renreViaManager = _renrevia;
             _equipStar._saveLoadData = _saveLoad;
             _renrevia._saveLoadData = _saveLoad;
+            // The Tapjoy plugin in this scene connects by itself.
+            TapjoyUnity.Tapjoy.Connect();
         }
 
         static T Manager<T>(string name) where T : Component
