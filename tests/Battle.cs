@@ -185,7 +185,7 @@ namespace Tests
         public void J19_WarriorsBrowseBuyAndSelect()
         {
             using var play = new Play().Saved(("Dia", 400.0)).Items(0, 5).Boot("Play");
-            play.Do("tap MoreBtn", "tap CharacterBtn");
+            play.Do("tap CharacterBtn");
             Assert.NotNull(play.Find("WarriorBox0"));
             Assert.NotNull(play.Find("OwnedBox"));
             play.Do("tap SelectWarriorBtn");

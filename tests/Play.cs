@@ -67,6 +67,18 @@ namespace Tests
             return this;
         }
 
+        /// <summary>Changes the game server stand-in's data file (made from its seed first).</summary>
+        public Play Server(Action<System.Text.Json.Nodes.JsonObject> change)
+        {
+            string file = Path.Combine(Data, "ServerData.json");
+            Directory.CreateDirectory(Data);
+            if (!File.Exists(file)) File.Copy(Path.Combine(AppContext.BaseDirectory, "stubs", "EvdeLia", "ServerData.json"), file);
+            var json = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file));
+            change(json);
+            File.WriteAllText(file, json.ToJsonString());
+            return this;
+        }
+
         public Play Unsave(string tag)
         {
             Application.persistentDataPath = Data;
@@ -86,7 +98,7 @@ namespace Tests
         public int Count(string tab, string name = null)
         {
             int n = 0;
-            foreach (Transform t in Find(tab).transform)
+            foreach (Transform t in System.Linq.Enumerable.First(Engine.AllObjects(), g => g.name == tab).transform)
             {
                 if (t.gameObject.activeSelf && (name == null ? t.CompareTag("Equip") : t.name == name)) n++;
             }

@@ -63,7 +63,7 @@ namespace Host
                 Ani("UpgradeBtn", bar, 0), Button("DiaUpgradeBtn", bar, _gm, "ClickMainBtn", 1),
                 Button("ArtifactBtn", bar, _gm, "ClickMainBtn", 2), Button("ShopBtn", bar, _gm, "ClickMainBtn", 4),
                 Ani("MapBtn", bar, 3), Ani("MoreBtn", bar, 2), Button("BookBtn", more, _gm, "ClickMainBtn", 3),
-                Ani("OptionBtn", more, 6), Ani("MailBtn", more, 4), Ani("RankingBtn", more, 57), Ani("CharacterBtn", more, 69)
+                Ani("OptionBtn", more, 6), Ani("MailBtn", bar, 4), Ani("RankingBtn", more, 57), Ani("CharacterBtn", bar, 69)
             };
             foreach (Button b in _mainBtns) b.Also(_clickCount, "ConutAdNum");
             _shop._shopOnClick = _mainBtns[3];
@@ -99,6 +99,7 @@ namespace Host
                 {
                     Transform row = Ui(type + "BookRow" + n, page).transform;
                     book._image[n - 1] = Button(type + "Book" + n, row, book, "ClickBookBtn", n).GetComponent<Image>();
+                    book._image[n - 1].sprite = _equips[t]._objects[n - 1].GetComponent<SpriteRenderer>().sprite;
                     book._image[n - 1].color = Color.black;
                     book._image[n - 1].GetComponent<Button>().enabled = false;
                     book._hideBox[n - 1] = Ui(type + "Hide" + n, row);
