@@ -77,6 +77,33 @@ namespace Tests
         }
 
         [Fact]
+        public void J13_TheHundredthStageBringsTheChaptersMaxBoss()
+        {
+            using var play = new Play().Saved(("CurMon", 9), ("CMS0", 100), ("CurSg", 100)).Items(0, 40).Items(1, 40).FromIntro();
+            Assert.True(Seen(play, "MaxBoss1", 3));
+            for (int i = 0; i < 20 && play.Text("StageText") != "101-1"; i++) play.Do("wait 1");
+            Assert.Equal("101-1", play.Text("StageText"));
+            Assert.Contains(PlayGamesPlatform.Achievements, a => a.id == "ACHIEVEMENT_ID_MAX_BOSS_1");
+        }
+
+        [Fact]
+        public void J13_CrazyModeRaisesTheDamage()
+        {
+            using var play = new Play().Saved(("Up13", 1), ("Art2", 10)).Boot("Play");
+            PlayerState player = play.Get<PlayerState>();
+            player._criticalRate[0] = 0;
+            play.Do("wait 1.5", "tap CrazyBtn");
+            string doubled = play.Get<BigNumber>().ChangeBigNumber(player._totalDamage * 2);
+            bool hit = false;
+            for (int i = 0; i < 50 && !hit; i++)
+            {
+                play.Do("wait 0.1");
+                hit = Engine.AllObjects().Any(g => g.name == "DmgTextValue" && g.activeInHierarchy && g.GetComponent<UnityEngine.UI.Text>().text == doubled);
+            }
+            Assert.True(hit);
+        }
+
+        [Fact]
         public void J14_ChaptersShowLockedOrUnlockedAndStartMovesThere()
         {
             using var play = new Play().Saved(("Lv0", 10)).Items(0, 8).Items(1, 8).Items(2, 7).Boot("Play");

@@ -46,7 +46,11 @@ namespace Tests
             Assert.Equal(100, gm._rewardSpeed);
             play.Do("tap ShieldBagMail", "wait 0.5");
             Assert.Equal(1, play.Count("ShieldTab", "GoblinBag"));
+            play.Server(j => j["postboxes"][Uuid].AsArray().RemoveAt(j["postboxes"][Uuid].AsArray().Count - 1));
             play.Do("tap StarterMail", "wait 1");
+            Assert.NotNull(play.Find("FailPopUpKind4"));
+            Assert.Equal(0, play.Get<PlayerState>()._starterSpeed);
+            play.Server(Mails(("STARTERPACK", 1))).Do("tap MailBtn", "wait 0.5", "tap StarterMail", "wait 1");
             Assert.Equal(15, play.Get<PlayerState>()._starterSpeed);
             Assert.Null(play.Find("MailMark"));
             Assert.NotNull(play.Find("MailBlank"));
@@ -186,7 +190,7 @@ namespace Tests
             Assert.Equal(6, play.Load<int>("LangNum"));
             Assert.Equal("6", I2.Loc.LocalizationManager.CurrentLanguage);
             play.Do("quit");
-            Assert.Equal(1, Assets.SimpleAndroidNotifications.NotificationManager.Scheduled.Count);
+            Assert.Single(Assets.SimpleAndroidNotifications.NotificationManager.Scheduled);
 
             play.Boot("Play");
             Assert.Null(play.Find("Music"));

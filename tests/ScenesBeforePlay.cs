@@ -76,8 +76,9 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("Save"));
             File.Delete(Path.Combine(play.Data, "Save.txt"));
 
-            play.Boot();
+            play.Boot().Do("wait 0.5");
             Assert.Equal(1, PlayerPrefs.GetInt("Save"));
+            Assert.Equal("Player", play.Load<string>("NickName"));
             play.Boot("Play");
             play.Do("wait 0.5");
             Assert.Equal(777.0, play.Load<double>("Coin"));

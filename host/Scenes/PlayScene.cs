@@ -185,7 +185,7 @@ namespace Host
             _gm._makeNum = 10;
             _gm._maxPutNum = 12;
             _gm._curPutNum = new[] { 1, 1, 1, 1 };
-            _gm._defaultMakeTime = 5f;
+            _gm._defaultMakeTime = _gm._makeTime = 5f;
             _gm._starRate = 20;
             _gm._anvilSkillTime = 60f;
             _gm._makeHammerXpos = new[] { -3.5f, 3.5f };
