@@ -298,6 +298,20 @@ namespace Tests
         }
 
         [Fact]
+        public void J24_ADiscountNearABuffsEnd()
+        {
+            using var play = new Play().Saved(("Dia", 200.0)).Boot("Play");
+            play.Do("tap ShopBtn", "tap ShopCoinBuffBtn", "tap BackBtn");
+            BuffOnOff icon = play.Find("ShopCoinBuffIcon").GetComponent<BuffOnOff>();
+            icon._remainTime = 181;
+            play.Do("wait 3.5");
+            Assert.NotNull(play.Find("BuffPopUp1"));
+            play.Do("tap CoinDiscountBuyBtn");
+            Assert.Equal(50.0, play.Get<GameManager>()._diamond);
+            Assert.InRange(icon._remainTime, 3600 + 176, 3600 + 179);
+        }
+
+        [Fact]
         public void J25_TimeAwayShowsOfflineCoinsToCollectOrDouble()
         {
             using var play = new Play().Saved(("Coin", 0.0), ("ET", DateTime.Now.AddHours(-2).ToString())).Boot("Play");

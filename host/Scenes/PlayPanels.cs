@@ -116,6 +116,13 @@ namespace Host
         static T Upgrade<T>(string name, int panel, string saveName, int saveNum, Action<T> set = null) where T : WarriorUpgrade
         {
             T up = Obj(name, _upgrades).AddComponent<T>();
+            Row(up, name, panel, saveName, saveNum);
+            if (set != null) set(up);
+            return up;
+        }
+
+        static void Row(WarriorUpgrade up, string name, int panel, string saveName, int saveNum)
+        {
             up._saveName = saveName;
             up._saveNum = saveNum;
             up._fxObjPool = _fxPool;
@@ -128,8 +135,6 @@ namespace Host
             up._buyBtnImage = buy.GetComponent<Image>();
             up.GetType().GetField("_priceText")?.SetValue(up, Text(name + "Price", row));
             up.GetType().GetField("_buyBtn")?.SetValue(up, buy);
-            if (set != null) set(up);
-            return up;
         }
 
         static void Range<T>(T up, float init, float step, int max) where T : WarriorUpgrade_MakeTime
@@ -208,6 +213,7 @@ namespace Host
                 });
             }
             Upgrade<WarriorUpgrade_AddCoin>("AddCoin", 1, "Up", 28, u => Range(u, 0, 5, 100));
+            // The offline-coin upgrade exists before the rows, as BtnAni and AdManager reference it.
             Row(_offAddCoin, "OffAddCoin", 1, "Up", 29);
             Range(_offAddCoin, 0, 10, 50);
             Upgrade<WarriorUpgrade_SpeedMakeStar>("SpeedMakeStar", 1, "Up", 30, u =>
@@ -225,23 +231,6 @@ namespace Host
                 u._timerBtn = u._autoMakeOnOff.gameObject;
                 u._totalBtn = u._autoMakeOnOff.transform.parent.gameObject;
             });
-        }
-
-        // The offline-coin upgrade exists before the rows, as BtnAni and AdManager reference it.
-        static void Row(WarriorUpgrade up, string name, int panel, string saveName, int saveNum)
-        {
-            up._saveName = saveName;
-            up._saveNum = saveNum;
-            up._fxObjPool = _fxPool;
-            Transform row = Ui(name + "Row", _panels[panel]).transform;
-            up._upGradeTr = row;
-            up._curLevelText = Text(name + "Lv", row, "0");
-            up._curInfoText = Text(name + "Cur", row);
-            up._nextInfoText = Text(name + "Next", row);
-            Button buy = Button(name + "Btn", row, up, "CheckPrice");
-            up._buyBtnImage = buy.GetComponent<Image>();
-            ((WarriorUpgrade_Int)up)._priceText = Text(name + "Price", row);
-            ((WarriorUpgrade_Int)up)._buyBtn = buy;
         }
 
         static T Timer<T>(string name) where T : AutoMakeOnOff
