@@ -63,7 +63,7 @@ namespace Host
                 if (t.ContainsGenericParameters) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool reference = typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsInterface;
+                    bool reference = typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType.IsInterface || f.FieldType.IsClass && f.FieldType.Assembly == typeof(GameManager).Assembly;
                     if (reference && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
                 }
                 MethodInfo reset = t.GetMethod("Reset", BindingFlags.Static | BindingFlags.Public, null, Type.EmptyTypes, null);

@@ -66,6 +66,7 @@ namespace Host
                 Ani("OptionBtn", more, 6), Ani("MailBtn", bar, 4), Ani("RankingBtn", more, 57), Ani("CharacterBtn", bar, 69)
             };
             foreach (Button b in _mainBtns) b.Also(_clickCount, "ConutAdNum");
+            _mainBtns[7].Also(_option, "SetOption");
             _shop._shopOnClick = _mainBtns[3];
             _gm._mark = new[] { Ui("ChapterMark", _mainBtns[4].transform, false), Ui("MailMark", _mainBtns[8].transform, false), Ui("CharacterMark", _mainBtns[10].transform, false) };
         }
