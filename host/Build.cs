@@ -71,6 +71,14 @@ namespace Host
             return b;
         }
 
+        /// <summary>A lock laid over a button: while it shows, the button takes no tap.</summary>
+        public static GameObject Lock(string name, Transform parent, Button button, bool active = true)
+        {
+            GameObject go = Ui(name, parent, active);
+            go.AddComponent<Cover>()._button = button;
+            return go;
+        }
+
         /// <summary>A popup that closes itself: the Close trigger hides it after the closing animation.</summary>
         public static Animator Popup(string name, Transform parent, string closeTrigger = "Close", float closeTime = 0.3f)
         {
@@ -108,5 +116,11 @@ namespace Host
             go.SetActive(false);
             return Engine.MakePrefab(go);
         }
+    }
+
+    /// <summary>Marks a lock and the button it lies over (see Game.Tap).</summary>
+    public class Cover : MonoBehaviour
+    {
+        public Button _button;
     }
 }

@@ -71,17 +71,18 @@ namespace Host
             }
         }
 
-        /// <summary>Runs one command and returns what it printed.</summary>
+        /// <summary>Runs one command (a " #" starts a comment) and returns what it printed.</summary>
         public static string Do(string line)
         {
             var o = new StringWriter();
             string scene = Engine.SceneName;
-            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] w = line.Split(" #")[0].Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             Engine.RunStarts();
             switch (w[0])
             {
                 case "tap": Tap(w[1], o); break;
                 case "drag": Drag(w, o); break;
+                case "type": Enter(w, o); break;
                 case "wait": Frames((int)Math.Round(float.Parse(w[1]) / Step)); break;
                 case "key": Input.Press(Enum.Parse<KeyCode>(w[1])); Frames(2); break;
                 case "pause": Engine.SendToAll("OnApplicationPause", true); break;
@@ -134,6 +135,11 @@ namespace Host
                     o.WriteLine(name + " is disabled");
                     return;
                 }
+                if (Engine.AllObjects().Any(g => g.activeInHierarchy && g.GetComponent<Cover>()?._button == button))
+                {
+                    o.WriteLine(name + " is locked");
+                    return;
+                }
                 button.onClick.Invoke();
             }
             else
@@ -161,6 +167,21 @@ namespace Host
             Mouse(go, "OnMouseDrag");
             Mouse(go, "OnMouseUp");
             o.WriteLine("dragged " + w[1] + " to " + Position(go));
+            Frames(1);
+        }
+
+        /// <summary>type NAME TEXT: enters TEXT (the rest of the line) in the InputField named NAME.</summary>
+        static void Enter(string[] w, StringWriter o)
+        {
+            GameObject go = Find(w[1]);
+            InputField field = go == null ? null : go.GetComponent<InputField>();
+            if (field == null)
+            {
+                o.WriteLine("no " + w[1]);
+                return;
+            }
+            field.text = string.Join(" ", w.Skip(2));
+            o.WriteLine("typed in " + w[1] + ": " + field.text);
             Frames(1);
         }
 

@@ -328,13 +328,18 @@ namespace Tests
         }
 
         [Fact]
-        public void J26_OfferwallCurrencyBecomesDiamonds()
+        public void J26_OfferwallCurrencyBecomesDiamondsOnce()
         {
-            using var play = new Play().Saved(("Dia", 5.0)).Boot("Play");
-            TapjoyUnity.Tapjoy.Balance = 30;
+            int balance = 0;
+            using var play = new Play().Saved(("Dia", 5.0)).Server(j => j["tapjoy_balance"] = 25).Boot("Play");
             play.Do("wait 0.5", "tap ShopBtn", "tap OfferwallBtn", "wait 1");
-            Assert.Equal(35.0, play.Get<GameManager>()._diamond);
-            Assert.Equal(0, TapjoyUnity.Tapjoy.Balance);
+            Assert.Equal(30.0, play.Get<GameManager>()._diamond);
+            play.Server(j => balance = (int)j["tapjoy_balance"]);
+            Assert.Equal(0, balance);
+            play.Do("tap OfferwallBtn", "wait 1");
+            Assert.Equal(30.0, play.Get<GameManager>()._diamond);
+            play.Do("net off", "tap OfferwallBtn");
+            Assert.NotNull(play.Find("FailPopUpKind1"));
         }
 
         [Fact]

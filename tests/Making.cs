@@ -1,6 +1,7 @@
 /*
  * J06-J12: making and merging.
  */
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -122,7 +123,7 @@ namespace Tests
         public void J10_AutoMakeAndCombineRunOnTheirTimersAndStopWithTheSwitch()
         {
             using var play = new Play().Saved(("Up15", 1), ("Up16", 1)).Items(0, 3, 3).Boot("Play");
-            play.Do("wait 1.5");
+            play.Do("wait 2.5");
             Assert.NotNull(play.Find("Sword4"));
             Assert.NotNull(play.Find("Sword1"));
             play.Do("wait 30.5");
@@ -152,14 +153,25 @@ namespace Tests
             Assert.Equal(10.0, play.Get<GameManager>()._diamond);
             Assert.Equal(20, play.Count("SwordTab", "Star"));
             Assert.True(play.Get<WarriorUpgrade_SpeedMakeStar>()._lockBtn.activeSelf);
-            play.Do("tap DiaUpgradeBtn", "tap SpeedMakeStarBtn");
-            Assert.NotNull(play.Find("CautionPopUpKind1"));
 
             play.Do("drag Star Star#2", "wait 0.5");
             Transform made = play.Find("SwordTab").transform.Cast<Transform>().First(t => t.name != "Star" && t.name != "Sword6" && t.CompareTag("Equip"));
             int tier = int.Parse(made.name.Substring(5));
             Assert.InRange(tier, 1, 7);
             Assert.Equal("2", play.Text("PutNumText0"));
+        }
+
+        [Fact]
+        public void J11_TheLockRefusesASecondBoosterUntilItsHourEnds()
+        {
+            using var play = new Play().Saved(("Dia", 200.0)).Boot("Play");
+            play.Do("tap DiaUpgradeBtn", "tap SpeedMakeStarBtn", "wait 1", "tap DiaUpgradeBtn");
+            Assert.Contains("SpeedMakeStarBtn is locked", play.Do("tap SpeedMakeStarBtn"));
+            Assert.Equal(150.0, play.Get<GameManager>()._diamond);
+            play.Do("pause");
+            play.Save("ET", DateTime.Now.AddSeconds(-3600).ToString());
+            play.Do("resume", "tap SpeedMakeStarBtn");
+            Assert.Equal(100.0, play.Get<GameManager>()._diamond);
         }
 
         [Fact]

@@ -60,14 +60,12 @@ namespace Tests
         public void J27_ACouponSendsMailOnce()
         {
             using var play = new Play().Saved(("Dia", 0.0)).Boot("Play");
-            play.Do("wait 0.5", "tap MoreBtn", "tap OptionBtn", "tap SaveLoadPageBtn");
-            play.Get<RenreViaManager>()._couponText.text = "GEM100";
-            play.Do("tap CouponBtn", "wait 0.5");
+            play.Do("wait 0.5", "tap MoreBtn", "tap OptionBtn", "tap SaveLoadPageBtn", "type CouponInput GEM100", "tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("CouponMailPopUp"));
+            Assert.Equal("", play.Text("CouponText"));
             play.Do("tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("FailPopUpKind3"));
-            play.Get<RenreViaManager>()._couponText.text = "NOPE";
-            play.Do("tap CouponBtn", "wait 0.5");
+            play.Do("type CouponInput GEM100", "tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("FailPopUpKind3"));
 
             play.Do("tap MailBtn", "wait 0.5", "tap GemMail", "wait 1.5");
@@ -161,6 +159,15 @@ namespace Tests
             Assert.Equal(20.0, play.Get<GameManager>()._diamond);
             Assert.Equal("https://forum.example.com/help", Application.OpenedUrls.Last());
             Assert.False(play.Load<bool>("Vs2"));
+        }
+
+        [Fact]
+        public void J30_TheNewsReopensFromTheMoreMenu()
+        {
+            using var play = new Play().Saved().Boot("Play");
+            play.Do("wait 0.5", "tap NewsCloseBtn", "wait 0.5", "tap MoreBtn", "tap NewsOpenBtn", "wait 0.5");
+            Assert.NotNull(play.Find("NewsPopUp"));
+            Assert.Equal("Welcome, smiths!", play.Text("NewsTitle0"));
         }
 
         [Fact]

@@ -63,7 +63,8 @@ namespace Host
                 Ani("UpgradeBtn", bar, 0), Button("DiaUpgradeBtn", bar, _gm, "ClickMainBtn", 1),
                 Button("ArtifactBtn", bar, _gm, "ClickMainBtn", 2), Button("ShopBtn", bar, _gm, "ClickMainBtn", 4),
                 Ani("MapBtn", bar, 3), Ani("MoreBtn", bar, 2), Button("BookBtn", more, _gm, "ClickMainBtn", 3),
-                Ani("OptionBtn", more, 6), Ani("MailBtn", bar, 4), Ani("RankingBtn", more, 57), Ani("CharacterBtn", bar, 69)
+                Ani("OptionBtn", more, 6), Ani("MailBtn", bar, 4), Ani("RankingBtn", more, 57), Ani("CharacterBtn", bar, 69),
+                Ani("NewsOpenBtn", more, 5)
             };
             foreach (Button b in _mainBtns) b.Also(_clickCount, "ConutAdNum");
             _mainBtns[7].Also(_option, "SetOption");
@@ -220,7 +221,7 @@ namespace Host
             Upgrade<WarriorUpgrade_SpeedMakeStar>("SpeedMakeStar", 1, "Up", 30, u =>
             {
                 u._equipStar = _equipStar;
-                u._lockBtn = Ui("SpeedMakeStarLock", u._upGradeTr, false);
+                u._lockBtn = Lock("SpeedMakeStarLock", u._upGradeTr, u._buyBtnImage.GetComponent<Button>(), false);
                 u._timerText = Text("SpeedMakeStarTimer", u._upGradeTr, "50");
             });
             Upgrade<Upgrade_Auto>("AnvilUpgrade", 1, "Up", 31, u =>
@@ -234,9 +235,10 @@ namespace Host
             });
         }
 
+        /// <summary>An auto timer in its group, hidden as a level-0 load leaves it.</summary>
         static T Timer<T>(string name) where T : AutoMakeOnOff
         {
-            GameObject group = Ui(name, _canvas);
+            GameObject group = Ui(name, _canvas, false);
             T timer = Ui(name + "Timer", group.transform).AddComponent<T>();
             timer._gameManager = _gm;
             timer._timerCountText = Text(name + "TimerText", timer.transform);
@@ -255,7 +257,7 @@ namespace Host
                 u._maxLevel = 20;
                 u._timerBtn = timer.gameObject;
                 u._totalBtn = timer.transform.parent.gameObject;
-                u._lockBtn = Ui(name + "Lock", u._upGradeTr);
+                u._lockBtn = Lock(name + "Lock", u._upGradeTr, u._buyBtn);
                 Button(name + "Switch", timer.transform.parent, u, "ClickOnOffBtn");
             });
         }

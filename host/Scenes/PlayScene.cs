@@ -334,7 +334,7 @@ namespace Host
             return Prefab(mob);
         }
 
-        /// <summary>The three skill buttons (crazy mode, lightning, anvil) with their cooldown timers.</summary>
+        /// <summary>The three skill buttons (crazy mode, lightning, anvil) with their cooldown timers, hidden as a level-0 load leaves them.</summary>
         static void Skills()
         {
             string[] names = { "Crazy", "Lightning", "AnvilSkill" };
@@ -342,7 +342,7 @@ namespace Host
             string[] methods = { "CrazyAttackStart", "LightningCriStart", "ClickAnvilSkill" };
             _player._skillOnOff = Many(3, i =>
             {
-                GameObject group = Ui(names[i] + "Skill", _canvas);
+                GameObject group = Ui(names[i] + "Skill", _canvas, false);
                 SkillOnOff skill = Ui(names[i] + "Timer", group.transform).AddComponent<SkillOnOff>();
                 skill._playerState = _player;
                 skill._gameManager = _gm;

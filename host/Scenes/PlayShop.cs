@@ -28,7 +28,6 @@ namespace Host
             _shop._popUpPriceText = Many(12, i => Text("PopUpPriceText" + i, _names));
             _shop._currencyText = new[] { Text("CurrencyText", panel) };
             _shop._vipIcon = Ui("VipIcon", _canvas, false);
-            _shop._vipLockBtn = Ui("VipLock", panel, false);
             _shop._vipTimerText = new[] { Text("VipTimer", _shop._vipIcon.transform) };
             _shop._bestVipIcon = Ui("BestVipIcon", _canvas, false);
             _shop._vipTimerIcon = Ui("VipTimerIcon", _canvas, false);
@@ -43,7 +42,7 @@ namespace Host
 
             string[] products = { "Starter", "Gem200", "Gem525", "Gem1100", "Gem2300", "Gem6000", "Gem12500" };
             for (int i = 0; i < products.Length; i++) Ani(products[i] + "Btn", i == 0 ? _shop._packs[0].transform : panel, 30 + i);
-            Ani("VipBtn", panel, 56);
+            _shop._vipLockBtn = Lock("VipLock", panel, Ani("VipBtn", panel, 56), false);
             Ani("MasterBtn", _shop._packs[1].transform, 65);
             Ani("MonkeyBtn", _shop._monkeyBtn[0].transform, 68);
             Ani("OfferwallBtn", panel, 29);
@@ -109,7 +108,6 @@ namespace Host
                 shop._buffIcon = shopIcon;
 
                 Transform row = Ui("Shop" + kinds[i] + "BuffRow", _panels[4]).transform;
-                shopIcon._shopText = Text("Shop" + kinds[i] + "BuffLeft", row);
                 ShopBuff buy = Obj("Shop" + kinds[i] + "BuffItem", _logic).AddComponent<ShopBuff>();
                 ShopBuff discount = Obj("Shop" + kinds[i] + "BuffDiscount", _logic).AddComponent<ShopBuff>();
                 Transform popup = _popUp._buffPopUp[i].transform;
@@ -118,13 +116,14 @@ namespace Host
                 disBtn.SetActive(false);
                 buy._buyBtn = Ani("Shop" + kinds[i] + "BuffBtn", row, 26).gameObject;
                 buy._buyBtn.GetComponent<BtnAni>()._shopBuff = buy;
-                buy._lockBtn = Ui("Shop" + kinds[i] + "BuffLock", row, false);
+                buy._lockBtn = Lock("Shop" + kinds[i] + "BuffLock", row, buy._buyBtn.GetComponent<Button>(), false);
+                shopIcon._shopText = Text("Shop" + kinds[i] + "BuffLeft", buy._lockBtn.transform);
                 buy._disCountBtn = disBtn;
                 buy._price = 100;
                 buy._shopBuff = discount;
                 discount._buyBtn = Ani(kinds[i] + "DiscountBuyBtn", popup, 26, _popUp._buffPopUp[i]).gameObject;
                 discount._buyBtn.GetComponent<BtnAni>()._shopBuff = discount;
-                discount._lockBtn = Ui(kinds[i] + "DiscountLock", popup, false);
+                discount._lockBtn = Lock(kinds[i] + "DiscountLock", popup, discount._buyBtn.GetComponent<Button>(), false);
                 discount._disCountBtn = disBtn;
                 discount._disCount = true;
                 discount._price = 50;
@@ -221,7 +220,7 @@ namespace Host
             Button("CopyIdBtn", saveLoad, _renrevia, "CopyId");
             _renrevia._uuidText = Text("UuidText", saveLoad);
             _renrevia._couponInputField = Ui("CouponInput", saveLoad).AddComponent<InputField>();
-            _renrevia._couponText = Text("CouponText", _renrevia._couponInputField.transform);
+            _renrevia._couponText = _renrevia._couponInputField.textComponent = Text("CouponText", _renrevia._couponInputField.transform);
             Ani("CouponBtn", saveLoad, 55);
         }
 

@@ -1,7 +1,8 @@
 /*
- * Stand-in for the game server's storage, shared by the EvdeLia and ObraNix stand-ins: one JSON file
- * (ServerData.json) in the data folder, created on first use from the seed file stubs/EvdeLia/ServerData.json
- * beside the program. Keys are snake_case; absent keys keep the defaults below.
+ * Stand-in for the game server's storage, shared by the EvdeLia, ObraNix and Tapjoy stand-ins: one
+ * JSON file (ServerData.json) in the data folder, created on first use from the seed file
+ * stubs/EvdeLia/ServerData.json beside the program. Keys are snake_case; absent keys keep the
+ * defaults below.
  */
 using System;
 using System.Collections.Generic;
@@ -46,6 +47,9 @@ namespace EvdeLia
         public Dictionary<string, string> CrossPromotion;
         public string FacebookUrl = "";
         public string TwitterUrl = "";
+
+        // Tapjoy: currency earned in the offerwall and not yet spent.
+        public int TapjoyBalance;
 
         public static string FilePath { get { return Path.Combine(Application.persistentDataPath, "ServerData.json"); } }
 

@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Tapjoy SDK: Connect succeeds on a later frame while the network is on; an
  * offerwall placement's content is ready once requested while connected, and showing it raises
- * OnContentShow, then OnContentDismiss. Currency earned in the offerwall (Balance, which only tests
- * set) is announced by GetCurrencyBalance through OnEarnedCurrency once, and SpendCurrency spends it.
+ * OnContentShow, then OnContentDismiss. Currency earned in the offerwall ("tapjoy_balance" in the
+ * server stand-in's ServerData.json) is announced by GetCurrencyBalance through OnEarnedCurrency
+ * once, and SpendCurrency spends it.
  */
 using System;
 using UnityEngine;
@@ -13,8 +14,6 @@ namespace TapjoyUnity
     {
         static int _announced;
 
-        /// <summary>Currency earned in the offerwall and not yet spent; only tests set it.</summary>
-        public static int Balance;
         public static bool PushNotificationDisabled { get; private set; }
         public static bool IsConnected { get; private set; }
 
@@ -37,16 +36,19 @@ namespace TapjoyUnity
         {
             Engine.Post(() =>
             {
-                if (!IsConnected || !Online || Balance <= _announced) return;
-                int earned = Balance - _announced;
-                _announced = Balance;
+                int balance = EvdeLia.ServerData.Load().TapjoyBalance;
+                if (!IsConnected || !Online || balance <= _announced) return;
+                int earned = balance - _announced;
+                _announced = balance;
                 OnEarnedCurrency?.Invoke("Diamond", earned);
             });
         }
 
         public static void SpendCurrency(int amount)
         {
-            Balance -= amount;
+            EvdeLia.ServerData data = EvdeLia.ServerData.Load();
+            data.TapjoyBalance -= amount;
+            data.Save();
             _announced -= amount;
         }
 
@@ -57,7 +59,7 @@ namespace TapjoyUnity
         public static void Reset()
         {
             IsConnected = false;
-            Balance = _announced = 0;
+            _announced = 0;
             PushNotificationDisabled = false;
         }
     }

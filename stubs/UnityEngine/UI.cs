@@ -1,8 +1,8 @@
 /*
  * Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): Text,
- * Image, Button with its onClick event, Slider, InputField and CanvasScaler hold their values;
- * nothing is drawn. An event's persistent calls (target and method, as a scene stores them) follow
- * the clone when a prefab is instantiated.
+ * Image, Button with its onClick event, Slider, InputField (shown in its textComponent) and
+ * CanvasScaler hold their values; nothing is drawn. An event's persistent calls (target and
+ * method, as a scene stores them) follow the clone when a prefab is instantiated.
  */
 using System;
 using System.Collections.Generic;
@@ -90,7 +90,20 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text { get; set; } = "";
+        string _text = "";
+
+        /// <summary>The Text that shows what was typed.</summary>
+        public Text textComponent { get; set; }
+
+        public string text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value;
+                if (textComponent != null) textComponent.text = value;
+            }
+        }
     }
 
     public class CanvasScaler : Behaviour
