@@ -1,7 +1,8 @@
 /*
  * Sells a random artifact level for a fixed diamond price. CheckPrice deducts and saves the
  * diamonds, Check rolls an index whose range widens with the warrior level, and Upgrade rerolls
- * until it lands on an artifact that is not yet maxed. The class also tints the buy button through
+ * until it lands on an artifact that is not yet maxed. When every artifact in the range is maxed,
+ * CheckPrice takes nothing and shows Max. The class also tints the buy button through
  * the CheckPriceColor event. It switches the price to Max once every artifact is maxed, checking
  * both after a purchase and after a save load.
  */
@@ -36,8 +37,11 @@ public class ArtifactManager : MonoBehaviour
     }
     public void CheckPrice()
 	{
-		if (_gameManager._diamond >= _initPrice)
+		if (!CanRoll())
+			_priceText.text = "Max";
+		else if (_gameManager._diamond >= _initPrice)
 		{
+			_priceText.text = _bigNumber.ChangeBigNumber(_initPrice);
 			_gameManager._diamond -= _initPrice;
 			_gameManager._diamondText.text = _bigNumber.ChangeBigNumber(_gameManager._diamond);
 			ES2.Save(_gameManager._diamond, _savefileName + "Dia");
@@ -46,22 +50,35 @@ public class ArtifactManager : MonoBehaviour
 		else
 			_popUpManager.CautionPopUp(1);
 	}
-	private void Check()
+	private int FirstRoll()
 	{
 		// Random.Range with ints excludes the upper bound. Below warrior level 25, indices 0 to 2
 		// are never rolled; below level 75, index 0 is never rolled; the last artifact can always
 		// come up.
 		if (_warriorUpgrade_Level._curLevel<25)
-			Upgrade(Random.Range(3, _artifacts.Length));
+			return 3;
 		else if (_warriorUpgrade_Level._curLevel < 75)
-			Upgrade(Random.Range(1, _artifacts.Length));
+			return 1;
 		else
-			Upgrade(Random.Range(0, _artifacts.Length));
+			return 0;
+	}
+	private bool CanRoll()
+	{
+		for (int i = FirstRoll(); i < _artifacts.Length; i++)
+		{
+			if (_artifacts[i]._curLevel < _artifacts[i]._maxLevel)
+				return true;
+		}
+		return false;
+	}
+	private void Check()
+	{
+		Upgrade(Random.Range(FirstRoll(), _artifacts.Length));
 	}
 	private void Upgrade(int num)
 	{
 		// A maxed pick goes back into Check for a new roll; by this point the diamonds have
-		// already been spent.
+		// already been spent, and CanRoll has made sure a roll can land.
 		if (_artifacts[num]._curLevel >= _artifacts[num]._maxLevel)
 		{
 			Check();

@@ -175,6 +175,7 @@ public class PopUpManager : MonoBehaviour {
                     if (_options[0].activeInHierarchy || _options[1].activeInHierarchy)
                     {
                         _clickPannel.OptionClickPanelBtn(2);
+                        _clickPannel._backBtn.SetActive(false);
                     }
                     else if (_gameManager._panelBacks[0].activeInHierarchy)
                     {

@@ -129,7 +129,9 @@ public class WeaponBook : MonoBehaviour {
 				this._bookMark.SetActive (true);
 			}
 			for (int i = 0; i < bookCount; i++) {
-				this._reward[es2data.Load<int>(this._saveName + i)].SetActive (true);
+				int level = es2data.Load<int>(this._saveName + i);
+				this._reward[level].SetActive (true);
+				this._rewardState[level] = 1;
 			}
 		}
 		if (es2data.TagExists ("Review")) {

@@ -74,6 +74,17 @@ namespace Tests
         }
 
         [Fact]
+        public void J17_GameSpeedGivesFifteenPercentALevelBeforeAndAfterARestart()
+        {
+            using var play = new Play().Saved(("Dia", 1e4)).Boot("Play");
+            play.Do("tap DiaUpgradeBtn", "tap GameSpeedBtn", "tap GameSpeedBtn", "tap GameSpeedBtn");
+            Assert.Equal(45, play.Get<PlayerState>()._masterSpeed);
+            play.Do("quit");
+            play.Boot("Play");
+            Assert.Equal(45, play.Get<PlayerState>()._masterSpeed);
+        }
+
+        [Fact]
         public void J17_TooLittleMoneyShowsTheCautionAndChangesNothing()
         {
             using var play = new Play().Saved(("Coin", 5.0), ("Dia", 2.0)).Boot("Play");
@@ -100,6 +111,21 @@ namespace Tests
             Assert.Equal(1, play.Load<int>("Art" + bought[0]._saveNum));
             play.Do("tap ArtifactBuyBtn");
             Assert.NotNull(play.Find("CautionPopUpKind1"));
+        }
+
+        [Fact]
+        public void J18_WithEveryArtifactInReachAtMaxAPurchaseTakesNothing()
+        {
+            using var play = new Play().Saved().Boot("Play");
+            var max = play.Get<ArtifactManager>()._artifacts.Skip(3).Select(a => ("Art" + a._saveNum, (object)a._maxLevel));
+            play.Saved(max.Append(("Dia", 20.0)).Append(("Coin", 1e6)).Append(("Lv0", 24)).ToArray()).Boot("Play");
+            play.Do("tap ArtifactBtn", "tap ArtifactBuyBtn");
+            Assert.Equal(20.0, play.Get<GameManager>()._diamond);
+            Assert.Equal("Max", play.Text("ArtifactPrice"));
+
+            play.Do("tap UpgradeBtn", "tap LevelBtn", "tap ArtifactBtn", "tap ArtifactBuyBtn");
+            Assert.Equal(5.0, play.Get<GameManager>()._diamond);
+            Assert.Equal("15", play.Text("ArtifactPrice"));
         }
 
         [Fact]

@@ -230,6 +230,30 @@ namespace Tests
         }
 
         [Fact]
+        public void J32_AnUnclaimedRewardStaysOverRestartsUntilClaimed()
+        {
+            using var play = new Play().Saved(("Dia", 0.0), ("BC0", 1), ("BR0_0", 3)).Items(0, 4).Boot("Play");
+            play.Do("quit");
+            play.Boot("Play").Do("quit");
+            play.Boot("Play").Do("tap MoreBtn", "tap BookBtn", "tap SwordBookReward4");
+            Assert.Equal(10.0, play.Get<GameManager>()._diamond);
+            play.Do("quit");
+            play.Boot("Play").Do("tap MoreBtn", "tap BookBtn");
+            Assert.Null(play.Find("SwordBookReward4"));
+        }
+
+        [Fact]
+        public void J34_EscapeOnAnOptionPageGoesBackAsTheBackButtonDoes()
+        {
+            using var play = new Play().Saved().Boot("Play");
+            play.Do("wait 0.5", "tap NewsCloseBtn", "wait 0.5", "tap MoreBtn", "tap OptionBtn", "tap LanguagePageBtn");
+            Assert.NotNull(play.Find("OptionBackBtn"));
+            play.Do("key Escape");
+            Assert.NotNull(play.Find("OptionMain"));
+            Assert.Null(play.Find("OptionBackBtn"));
+        }
+
+        [Fact]
         public void J34_EscapeClosesThePopUpThenThePanelThenAsksToExit()
         {
             using var play = new Play().Saved().Boot("Play");
