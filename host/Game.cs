@@ -135,7 +135,7 @@ namespace Host
                     o.WriteLine(name + " is disabled");
                     return;
                 }
-                if (Engine.AllObjects().Any(g => g.activeInHierarchy && g.GetComponent<Cover>()?._button == button))
+                if (Locked(button))
                 {
                     o.WriteLine(name + " is locked");
                     return;
@@ -149,6 +149,12 @@ namespace Host
             }
             o.WriteLine("tapped " + name);
             Frames(1);
+        }
+
+        /// <summary>Whether a shown lock lies over the button.</summary>
+        static bool Locked(Button button)
+        {
+            return Engine.AllObjects().Any(g => g.activeInHierarchy && g.GetComponent<Cover>()?._button == button);
         }
 
         static void Drag(string[] w, StringWriter o)
@@ -196,7 +202,7 @@ namespace Host
             return string.Format("({0:0.00}, {1:0.00})", p.x, p.y);
         }
 
-        /// <summary>The screen: live texts, buttons and touchable items (under one object if named).</summary>
+        /// <summary>The screen: live texts, buttons that take a tap and touchable items (under one object if named).</summary>
         static void Show(string under, StringWriter o)
         {
             GameObject root = under == null ? null : Find(under);
@@ -211,7 +217,7 @@ namespace Host
                 Text text = go.GetComponent<Text>();
                 if (text != null && text.enabled && text.text.Length > 0) o.WriteLine("text " + go.name + ": " + text.text);
                 Button button = go.GetComponent<Button>();
-                if (button != null && button.enabled && button.interactable) o.WriteLine("button " + go.name);
+                if (button != null && button.enabled && button.interactable && !Locked(button)) o.WriteLine("button " + go.name);
                 if (go.GetComponent<CircleCollider2D>() != null) o.WriteLine("item " + go.name + " " + Position(go));
             }
         }
