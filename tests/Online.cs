@@ -63,9 +63,9 @@ namespace Tests
             play.Do("wait 0.5", "tap MoreBtn", "tap OptionBtn", "tap SaveLoadPageBtn", "type CouponInput GEM100", "tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("CouponMailPopUp"));
             Assert.Equal("", play.Text("CouponText"));
-            play.Do("tap CouponBtn", "wait 0.5");
+            play.Do("tap CouponMailCloseBtn", "wait 0.5", "tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("FailPopUpKind3"));
-            play.Do("type CouponInput GEM100", "tap CouponBtn", "wait 0.5");
+            play.Do("tap FailCloseBtn", "wait 0.5", "type CouponInput GEM100", "tap CouponBtn", "wait 0.5");
             Assert.NotNull(play.Find("FailPopUpKind3"));
 
             play.Do("tap MailBtn", "wait 0.5", "tap GemMail", "wait 1.5");
