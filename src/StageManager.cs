@@ -82,6 +82,15 @@ public class StageManager : MonoBehaviour {
 		RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
 	}
 
+	void OnDisable () {
+		BossTimer.StageBack -= StageBack;
+		SaveLoadData.TimeSaveEvent -= Save;
+		SaveLoadData.TimeLoadEvent -= Load;
+		SaveLoadData.PauseOnLoadEvent -= Load;
+		RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+		RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+	}
+
 	public void ChangeStageBackground () {
 		int num = this._generator._curMonKillCount + 1;
 		this._stageText.text = this._generator._curStage + "-" + num.ToString ();	//show stage
@@ -407,7 +416,7 @@ public class StageManager : MonoBehaviour {
 		}
 		if (es2data.TagExists("SpEnT")) {
 			this._specialEnterTime = es2data.Load<string> ("SpEnT");
-			if ((UnbiasedTime.Instance.Now () - Convert.ToDateTime (this._specialEnterTime)).TotalHours > 6) {
+			if ((UnbiasedTime.Instance.Now () - Convert.ToDateTime (this._specialEnterTime)).TotalHours > 7) {
 				this._todaySpecial = true;
 				this._specialRemainTime = this._specialTime;
 				this._specialOutTime = "NULL";

@@ -13,7 +13,8 @@ public class TapjoyManager : MonoBehaviour
 	public GameManager _gameManager;
 
 	/// <summary>
-	/// Set only in HandleConnectSuccess, so OfferWall depends on a connect having succeeded first.
+	/// Set only in HandleConnectSuccess; until a connect has succeeded it is null, and OfferWall
+	/// reconnects instead of showing.
 	/// </summary>
 	public static TJPlacement _offerwallPlacement;
 
@@ -23,6 +24,13 @@ public class TapjoyManager : MonoBehaviour
 		TJPlacement.OnContentShow += HandlePlacementContentShow;	//장패를 성공적으로 요청함
 		TJPlacement.OnContentDismiss += HandlePlacementContentDismiss;	//장패를 닫았을 때
 		Tapjoy.OnEarnedCurrency += HandleEarnedCurrency;    //장패에서 요구한 행동을 보상받음
+	}
+	private void OnDisable()
+	{
+		Tapjoy.OnConnectSuccess -= HandleConnectSuccess;
+		TJPlacement.OnContentShow -= HandlePlacementContentShow;
+		TJPlacement.OnContentDismiss -= HandlePlacementContentDismiss;
+		Tapjoy.OnEarnedCurrency -= HandleEarnedCurrency;
 	}
 	public void HandleConnectSuccess()		//초기화
 	{
@@ -68,7 +76,7 @@ public class TapjoyManager : MonoBehaviour
 		}
 		else
 		{
-            if (_offerwallPlacement.IsContentReady())
+            if (_offerwallPlacement != null && _offerwallPlacement.IsContentReady())
             {
                 // The loading popup stays up until the show or dismiss callback hides it.
                 _popUpManager._loadingPopUp.SetActive(true);

@@ -150,6 +150,10 @@ namespace Tests
 
             play.Do("tap MapBtn", "tap DungeonBtn");
             Assert.NotNull(play.Find("DungeonClosed"));
+            play.Do("quit");
+            play.Save("SpEnT", System.DateTime.Now.AddHours(-6.5).ToString()).Boot("Play");
+            play.Do("tap MapBtn", "tap DungeonBtn");
+            Assert.Equal("00:30 (Min)", play.Text("DungeonTime"));
             play.Do("tap DungeonPassBtn");
             Assert.NotNull(play.Find("CautionPopUpKind1"));
             Assert.NotNull(play.Find("ShopPanel"));

@@ -366,6 +366,13 @@ namespace Tests
             Assert.Equal(30.0, play.Get<GameManager>()._diamond);
             play.Do("net off", "tap OfferwallBtn");
             Assert.NotNull(play.Find("FailPopUpKind1"));
+
+            play.Do("quit");
+            play.Server(j => j["tapjoy_balance"] = 10).Boot("Tutorial");
+            play.Do("net off", "tap NextBtn", "wait 5.5", "net on", "tap ShopBtn", "tap OfferwallBtn", "wait 1");
+            Assert.NotNull(play.Find("FailPopUpKind4"));
+            play.Do("tap FailCloseBtn", "tap OfferwallBtn", "wait 1");
+            Assert.Equal(40.0, play.Get<GameManager>()._diamond);
         }
 
         [Fact]
