@@ -44,10 +44,11 @@ public class ADMob : MonoBehaviour
 
     public void ShowInterstitialAd()
     {
-        // When nothing is loaded yet, the call only starts a new request and shows nothing. The
-        // caller gets no signal that nothing was shown.
+        // When nothing is loaded yet, the call destroys the unloaded ad, starts a new request and
+        // shows nothing. The caller gets no signal that nothing was shown.
         if (!_interstitialAd.IsLoaded())
         {
+            _interstitialAd.Destroy();
             RequestInterstitialAd();
             return;
         }

@@ -3,7 +3,8 @@
  * interstitial when Mobvista has nothing ready. Awake takes the option, popup and ad managers from
  * the root ParentComponent and starts both SDKs. AdColony runs as a chain of events: Configure,
  * then OnConfigurationCompleted requests an ad, OnRequestInterstitial caches it in _ad, and expiry
- * or closing requests the next one. A successful view on either network ends in AdManager.Reward,
+ * or closing requests the next one; Mobvista requests its next video after each close or failed
+ * show. A successful view on either network ends in AdManager.Reward,
  * which grants whatever reward AdManager has already selected. A failure opens a FailPopUp.
  */
 using System.Collections.Generic;
@@ -53,6 +54,22 @@ public class AdColonyManager : MonoBehaviour
         // ShowMobvistaRewardedAd.
         MobvistaManager.onRewardedVideoShownFailedEvent += onRewardedVideoShownFailedEvent;
         MobvistaManager.onRewardedVideoClosedEvent += onRewardedVideoClosedEvent;
+    }
+
+    void OnDisable()
+    {
+        MobvistaManager.onRewardedVideoShownFailedEvent -= onRewardedVideoShownFailedEvent;
+        MobvistaManager.onRewardedVideoClosedEvent -= onRewardedVideoClosedEvent;
+    }
+
+    void OnDestroy()
+    {
+        // SetUpAdColony subscribed these once, in Awake.
+        Ads.OnConfigurationCompleted -= OnConfigurationCompleted;
+        Ads.OnRequestInterstitial -= OnRequestInterstitial;
+        Ads.OnExpiring -= OnExpiring;
+        Ads.OnOpened -= OnOpened;
+        Ads.OnClosed -= OnClosed;
     }
 
     //**************************************   AdColony  *******************************
@@ -230,15 +247,17 @@ public class AdColonyManager : MonoBehaviour
 
     void onRewardedVideoShownFailedEvent(string adUnitId)
     {
-        // A failed show only opens failure popup 0. The pending reward state in AdManager is left
-        // as it was.
+        // A failed show opens failure popup 0 and requests the next video. The pending reward
+        // state in AdManager is left as it was.
+        Mobvista.requestRewardedVideo(UnitID);
         _popUpManager.FailPopUp(0);
     }
 
     void onRewardedVideoClosedEvent(MobvistaManager.MVRewardData rewardData)
     {
-        // Reward is granted only when Mobvista marks the view as converted. A video that was
-        // closed but not converted opens failure popup 0.
+        // The next video is requested first. Reward is granted only when Mobvista marks the view
+        // as converted. A video that was closed but not converted opens failure popup 0.
+        Mobvista.requestRewardedVideo(UnitID);
         if (rewardData.converted)
         {
             _adManager.Reward();

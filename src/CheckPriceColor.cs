@@ -1,7 +1,7 @@
 /*
- * Raises the static CheckPriceColorEvent with the two Inspector colours, so every subscriber
- * receives the affordable and unaffordable colour together. CheckBtnColor is the parameterless
- * entry for UI callbacks.
+ * Raises the static CheckPriceColorEvent with an affordable and an unaffordable colour, so every
+ * subscriber receives the two together. CheckBtnColor is the parameterless entry for UI callbacks
+ * and passes the two Inspector colours.
  */
 using UnityEngine;
 
@@ -20,6 +20,7 @@ public class CheckPriceColor : MonoBehaviour
 
     public void CheckColor(Color buyColor, Color notBuyColor)
     {
-        CheckPriceColorEvent(_buyColor, _notBuyColor);
+        if (CheckPriceColorEvent != null)
+            CheckPriceColorEvent(buyColor, notBuyColor);
     }
 }

@@ -57,6 +57,15 @@ public class EquipWeapon : MonoBehaviour
 		RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
 	}
 
+	protected virtual void OnDisable ()
+	{
+		SaveLoadData.TimeSaveEvent -= TimeSave;
+		SaveLoadData.CoroutineSaveEvent -= TimeSave;
+		SaveLoadData.LoadEventEquip -= LoadEquip;
+		RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+		RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+	}
+
 	public virtual void DeleteObject (int type, int tearLv, GameObject obj, GameObject colObj, Vector2 boomTr, bool auto)
 	{
 		MouseEventEquip mouseEvent = obj.GetComponent<MouseEventEquip>();
@@ -456,7 +465,7 @@ public class EquipWeapon : MonoBehaviour
 		{
 			dic.Add("CurPN" + _type, es2data.Load<int>("CurPN" + _type).ToString());
 		}
-		for (int i = 0; i < es2data.Load<int>("LC" + _type); i++)
+		for (int i = 0; es2data.TagExists("LC" + _type) && i < es2data.Load<int>("LC" + _type); i++)
 		{
 			if (es2data.TagExists(_type + "FLv" + i))
 			{
@@ -502,7 +511,7 @@ public class EquipWeapon : MonoBehaviour
 		{
 			ES2.Save(int.Parse(dic["CurPN" + _type].ToString()), _saveFilename + "CurPN" + _type);
 		}
-		for (int i = 0; i < int.Parse(dic["LC" + _type].ToString()); i++)
+		for (int i = 0; dic.ContainsKey("LC" + _type) && i < int.Parse(dic["LC" + _type].ToString()); i++)
 		{
 			if (dic.ContainsKey(_type + "FLv" + i))
 			{

@@ -1,7 +1,8 @@
 /*
- * Wraps the Mobvista rewarded-video SDK. Start initialises it and preloads a video for the Android
- * unit. ShowRewardedAd plays the video only when one is ready, and the close event either grants
- * the AdManager reward or shows a failure popup.
+ * Wraps the Mobvista rewarded-video SDK. Awake takes the popup and ad managers from the root
+ * ParentComponent. Start initialises the SDK and preloads a video for the Android unit.
+ * ShowRewardedAd plays the video only when one is ready, and the close event requests the next
+ * video, then either grants the AdManager reward or shows a failure popup.
  */
 using UnityEngine;
 
@@ -17,9 +18,18 @@ public class MintigralManager : MonoBehaviour
 	private string IOSUnitID = "YOUR_IOS_UNIT_ID";
 
 	private string MVSDKApiKey = "YOUR_API_KEY";
+	private void Awake()
+	{
+		_popUpManager = transform.root.GetComponent<ParentComponent>()._popUpManager;
+		_adManager = transform.root.GetComponent<ParentComponent>()._adManager;
+	}
 	private void OnEnable()
 	{
 		MobvistaManager.onRewardedVideoClosedEvent += onRewardedVideoClosedEvent;
+	}
+	private void OnDisable()
+	{
+		MobvistaManager.onRewardedVideoClosedEvent -= onRewardedVideoClosedEvent;
 	}
 	private void Start()
 	{
@@ -43,6 +53,7 @@ public class MintigralManager : MonoBehaviour
 	/// </summary>
 	private void onRewardedVideoClosedEvent(MobvistaManager.MVRewardData rewardData)
 	{
+		Mobvista.requestRewardedVideo(AOSUnitID);
 		if (rewardData.converted)
 		{
 			_adManager.Reward();

@@ -285,10 +285,10 @@ public class MouseEventEquip : MonoBehaviour
     {
         while (_mouseButtonDown == false && delObjMouseDown == false)
         {
+            yield return new WaitForSeconds(0.5f);
+
             if (delObj != null)
             {
-                yield return new WaitForSeconds(0.5f);
-
                 this.transform.position = delObj.transform.position;
 
                 _equip.DeleteObject(_typeNum, _tearLevel, this.gameObject, delObj, this.transform.position, true);

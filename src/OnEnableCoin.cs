@@ -1,6 +1,6 @@
 /*
- * Raises the static CheckCoinEvent every time this object is enabled, so subscribers can react
- * whenever it is shown.
+ * Raises the static CheckCoinEvent, when anything listens to it, every time this object is
+ * enabled, so subscribers can react whenever it is shown.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,6 +13,7 @@ public class OnEnableCoin : MonoBehaviour
    
     private void OnEnable()
     {
-        CheckCoinEvent();
+        if (CheckCoinEvent != null)
+            CheckCoinEvent();
     }
 }

@@ -540,7 +540,7 @@ public class RenreViaManager : MonoBehaviour
 					}
 					default:
 						this._popUpManager.FailPopUp(4);
-						return;
+						continue;
 					}
 					gameObject.transform.SetParent(this._mailTr);
 					RectTransform component = gameObject.GetComponent<RectTransform>();

@@ -31,7 +31,8 @@ public class WarriorUpgrade_MakeTime : WarriorUpgrade
 			if(_makeTime)
 			{
 				float nextTime = _initDataFloat + _curLevel * _calculNumFloat;
-				_nextInfoText.text = string.Format("{0:0.###}", (nextTime));
+				float reduceNextTime = nextTime * (1f - 0.01f * (_playerState._starterSpeed + _playerState._masterSpeed + _gameManager._artifactSpeed));
+				_nextInfoText.text = string.Format("{0:0.###}", (reduceNextTime));
 			}
 			else
 			{

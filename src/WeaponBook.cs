@@ -36,6 +36,13 @@ public class WeaponBook : MonoBehaviour {
 		RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
 	}
 
+	void OnDisable () {
+		SaveLoadData.TimeSaveEvent -= Save;
+		SaveLoadData.LoadEventManager -= Load;
+		RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+		RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+	}
+
 	public void BookNewItem (int level, int maxLevel) {
 		CheckAchieve (level + 1);
 		this._hideBox [level].SetActive (false);
@@ -144,7 +151,7 @@ public class WeaponBook : MonoBehaviour {
 			dic.Add (this._countSaveName, es2data.Load<int> (this._countSaveName).ToString ()); 
 		}
 
-		for (int i = 0; i < es2data.Load<int>(this._countSaveName); i++) {
+		for (int i = 0; es2data.TagExists (this._countSaveName) && i < es2data.Load<int>(this._countSaveName); i++) {
 			if (es2data.TagExists (this._saveName + i)) {
 				dic.Add (this._saveName + i, es2data.Load<int> (this._saveName + i).ToString ()); 
 			}

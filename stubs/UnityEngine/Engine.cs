@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Unity player loop, which the console start (host/) drives: scenes and their
- * builders, Awake/OnEnable/Start/OnDisable, coroutines (null, WaitForSeconds, AsyncOperation,
- * nested), Invoke by name, Destroy at the end of the frame, animator events, Time, Debug, and
- * callbacks that the SDK stand-ins answer on a later frame.
+ * builders, Awake/OnEnable/Start/OnDisable/OnDestroy, coroutines (null, WaitForSeconds,
+ * AsyncOperation, nested), Invoke by name, Destroy at the end of the frame, animator events, Time,
+ * Debug, and callbacks that the SDK stand-ins answer on a later frame.
  */
 using System;
 using System.Collections;
@@ -220,6 +220,7 @@ namespace UnityEngine
                 g._destroyed = true;
                 foreach (Component c in g._components)
                 {
+                    if (c is Behaviour b && b._awoken && !c._destroyed) Send(b, "OnDestroy");
                     c._destroyed = true;
                     if (c is Animator a) _animators.Remove(a);
                 }
