@@ -115,6 +115,13 @@ public class AdManager : MonoBehaviour
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    void OnDisable()
+    {
+        SaveLoadData.LoadEventManager -= Load;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     void Start()
     {
         _curState = RewardState.Null;

@@ -46,6 +46,15 @@ public class Ad_MakeDouble : MonoBehaviour
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    public virtual void OnDisable()
+    {
+        SaveLoadData.TimeSaveEvent -= TimeSave;
+        SaveLoadData.TimeLoadEvent -= TimeLoad;
+        SaveLoadData.PauseOnLoadEvent -= PauseOnLoad;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     //메일로 인한 무료버프
     public virtual void MailUpgrade(double doubleTime)
     {

@@ -35,6 +35,12 @@ public class ArtifactManager : MonoBehaviour
 		CheckPriceColor.CheckPriceColorEvent += CheckColor;
 		SaveLoadData.LoadEventManager += MaxLevelCheck;
     }
+
+	protected virtual void OnDisable()
+	{
+		CheckPriceColor.CheckPriceColorEvent -= CheckColor;
+		SaveLoadData.LoadEventManager -= MaxLevelCheck;
+	}
     public void CheckPrice()
 	{
 		if (!CanRoll())

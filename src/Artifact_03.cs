@@ -44,6 +44,13 @@ public class Artifact_03 : MonoBehaviour
 		RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
 	}
 
+	protected virtual void OnDisable()
+	{
+		SaveLoadData.LoadEventArtifact -= LoadArtifact;
+		RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+		RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+	}
+
     protected virtual void CheckMaxLevel()
 	{
 		if (_curLevel >= _maxLevel)

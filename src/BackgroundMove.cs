@@ -23,6 +23,12 @@ public class BackgroundMove : MonoBehaviour
         PlayerState.AttackEvent += AttackEvent;
     }
 
+    private void OnDisable()
+    {
+        PlayerState.MoveEvent -= MoveEvent;
+        PlayerState.AttackEvent -= AttackEvent;
+    }
+
     private void Start()
     {
         StartCoroutine(MoveCoroutine());

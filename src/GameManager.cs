@@ -137,6 +137,17 @@ public class GameManager : MonoBehaviour
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    void OnDisable()
+    {
+        SaveLoadData.LoadEventManager -= Load;
+        SaveLoadData.TimeLoadEvent -= TimeLoad;
+        SaveLoadData.PauseOnLoadEvent -= TimeLoad;
+        SaveLoadData.TimeSaveEvent -= Save;
+        SaveLoadData.CoroutineSaveEvent -= Save;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     void Start()
     {
         StartCoroutine(MakeTimerCoroutine());

@@ -79,6 +79,14 @@ public class Generator : MonoBehaviour
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    void OnDisable()
+    {
+        SaveLoadData.TimeSaveEvent -= Save;
+        SaveLoadData.LoadEventManager -= Load;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     #region 데미지 계산
     public void CalculTotal()
     {

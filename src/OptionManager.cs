@@ -46,6 +46,13 @@ public class OptionManager : MonoBehaviour {
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    void OnDisable()
+    {
+        SaveLoadData.LoadEventManager -= Load;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
 	// Use this for initialization
 	void Start () {
 

@@ -24,6 +24,11 @@ public class PlayFirst : MonoBehaviour
         SaveLoadData.LoadEventManager += this.Load;
     }
 
+    protected virtual void OnDisable()
+    {
+        SaveLoadData.LoadEventManager -= this.Load;
+    }
+
     private void Awake()
     {
         _gameManager = transform.parent.GetComponent<ParentComponent>()._gameManager;

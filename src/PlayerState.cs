@@ -82,6 +82,13 @@ public class PlayerState : MonoBehaviour {
 		MonsterMove.AttackStartEvent += AttackStartEvent;
 		MonsterDamage.MonsterDieEvent += MonsterDieEvent;
 	}
+
+	void OnDisable() {
+		SaveLoadData.LoadEventManager -= Load;
+		MonsterMove.MonsterAppearEvent -= MonsterAppearEvent;
+		MonsterMove.AttackStartEvent -= AttackStartEvent;
+		MonsterDamage.MonsterDieEvent -= MonsterDieEvent;
+	}
     
 	void MonsterAppearEvent (MonsterMove monsterMove) {
 		monsterMove.StartMoveCoroutine(_moveSpeedTotal);

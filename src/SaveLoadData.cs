@@ -58,6 +58,11 @@ public class SaveLoadData : MonoBehaviour {
 		RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
 	}
 
+	void OnDisable() {
+		RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+		RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+	}
+
 	void Start() {
 		_es2data = ES2.LoadAll(_saveName);
 

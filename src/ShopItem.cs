@@ -49,6 +49,12 @@ public class ShopItem : MonoBehaviour
         OnEnableCoin.CheckCoinEvent += CheckCoin;
     }
 
+    protected virtual void OnDisable()
+    {
+        CheckPriceColor.CheckPriceColorEvent -= CheckColor;
+        OnEnableCoin.CheckCoinEvent -= CheckCoin;
+    }
+
     public void CheckCoin()
     {
         int plusStageSum = 0;

@@ -86,6 +86,16 @@ public class ShopManager : MonoBehaviour, IStoreListener
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    void OnDisable()
+    {
+        SaveLoadData.LoadEventManager -= Load;
+        SaveLoadData.TimeLoadEvent -= TimeLoad;
+        SaveLoadData.PauseOnLoadEvent -= PauseOnLoad;
+        SaveLoadData.TimeSaveEvent -= TimeSave;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     void Start()
     {
         InitializePurchasing();

@@ -30,6 +30,11 @@ public class SoundManager : MonoBehaviour {
 		PlayerState.AttackEvent += AttackEvent;
 	}
 
+	void OnDisable() {
+		PlayerState.MoveEvent -= MoveEvent;
+		PlayerState.AttackEvent -= AttackEvent;
+	}
+
 	void MoveEvent(float speed) {
 		if (!_fx.activeInHierarchy) {
 			return;

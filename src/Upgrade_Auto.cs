@@ -27,6 +27,14 @@ public class Upgrade_Auto : WarriorUpgrade
         SaveLoadData.TimeSaveEvent += TimeSave;
     }
 
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        SaveLoadData.TimeLoadEvent -= TimeLoad;
+        SaveLoadData.PauseOnLoadEvent -= TimeLoad;
+        SaveLoadData.TimeSaveEvent -= TimeSave;
+    }
+
 	protected virtual void Start()
 	{
 		_buyBtnImage = _buyBtn.GetComponent<Image>();

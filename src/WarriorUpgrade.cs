@@ -55,6 +55,14 @@ public class WarriorUpgrade : MonoBehaviour
         RenreViaManager.RenreviaLoadEvent += RenreviaLoad;
     }
 
+    protected virtual void OnDisable()
+    {
+        SaveLoadData.LoadEventUpgrade -= (this.Load);
+        CheckPriceColor.CheckPriceColorEvent -= CheckColor;
+        RenreViaManager.RenreviaSaveEvent -= RenreviaSave;
+        RenreViaManager.RenreviaLoadEvent -= RenreviaLoad;
+    }
+
     protected virtual void CheckMaxLevel()
     {
         

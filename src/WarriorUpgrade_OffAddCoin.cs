@@ -28,6 +28,12 @@ public class WarriorUpgrade_OffAddCoin : WarriorUpgrade_AddCoin{
 		SaveLoadData.TimeLoadEvent += new SaveLoadData.LoadTimeEventHandler(TimeLoad);
 		SaveLoadData.PauseOnLoadEvent += new SaveLoadData.LoadTimeEventHandler(PauseTimeLoad);
 	}
+
+	protected override void OnDisable (){
+		base.OnDisable();
+		SaveLoadData.TimeLoadEvent -= new SaveLoadData.LoadTimeEventHandler(TimeLoad);
+		SaveLoadData.PauseOnLoadEvent -= new SaveLoadData.LoadTimeEventHandler(PauseTimeLoad);
+	}
 	
 	protected override void Upgrade(bool load){
 		float totalTime = 0;

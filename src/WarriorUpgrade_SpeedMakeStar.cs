@@ -39,6 +39,13 @@ public class WarriorUpgrade_SpeedMakeStar : WarriorUpgrade{
 		CheckPriceColor.CheckPriceColorEvent += new CheckPriceColor.ColorEventHandler(CheckColor);
 	}
 
+	protected override void OnDisable (){
+		SaveLoadData.TimeLoadEvent -= new SaveLoadData.LoadTimeEventHandler(TimeLoad);
+		SaveLoadData.TimeSaveEvent -= new SaveLoadData.SaveEventHandler(Save);
+		SaveLoadData.PauseOnLoadEvent -= new SaveLoadData.LoadTimeEventHandler(PauseOnLoad);
+		CheckPriceColor.CheckPriceColorEvent -= new CheckPriceColor.ColorEventHandler(CheckColor);
+	}
+
 	/// <summary>
 	/// The diamond price, used by CheckPrice and by the label shown once the lock ends.
 	/// </summary>
