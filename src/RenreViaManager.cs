@@ -82,14 +82,14 @@ public class RenreViaManager : MonoBehaviour
 			this._obraNix.Init();
 			if (dic.ContainsKey("postbox_subscription"))
 			{
-				ArrayList arrayList = (ArrayList)dic["postbox_subscription"];
-				if (arrayList.Count > 0)
+				ArrayList subscriptions = (ArrayList)dic["postbox_subscription"];
+				if (subscriptions.Count > 0)
 				{
-					foreach (object obj in arrayList)
+					foreach (object subscription in subscriptions)
 					{
-						Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-						double num = double.Parse(dictionary["ttl"].ToString());
-						this._shopManager.SetVip(false, num);
+						Dictionary<string, object> dictionary = (Dictionary<string, object>)subscription;
+						double ttl = double.Parse(dictionary["ttl"].ToString());
+						this._shopManager.SetVip(false, ttl);
 					}
 				}
 			}
@@ -143,7 +143,7 @@ public class RenreViaManager : MonoBehaviour
 		if (!www.isError)
 		{
 			Texture2D texture = ((DownloadHandlerTexture)www.downloadHandler).texture;
-			Rect rect = new Rect(0f, 0f, (float)texture.width, (float)texture.height);
+			Rect rect = new Rect(0f, 0f, texture.width, texture.height);
 			this._imageLoading[0].SetActive(false);
 			this._crossProImg.gameObject.SetActive(true);
 			this._crossProImg.sprite = Sprite.Create(texture, rect, new Vector2(0f, 0f));
@@ -242,18 +242,18 @@ public class RenreViaManager : MonoBehaviour
 			{
 				this._langNum = ES2.Load<int>(this._saveFileName + "LangNum");
 			}
-			string text = "en_US";
+			string language = "en_US";
 			if (this._langNum.Equals(1))
 			{
-				text = "ko_KR";
+				language = "ko_KR";
 			}
 			else if (this._langNum.Equals(6))
 			{
-				text = "ja_JP";
+				language = "ja_JP";
 			}
 			this._evdeLia.SetInfo(this.gameUUID, this.gameNickname, this.versionCode);
 			this._evdeLiaHandler.OnForumDelegate = new global::EvdeLia.EvdeLiaDelegate(this.OnForumThread);
-			this._evdeLia.ForumThread(text, "sticky", 3);
+			this._evdeLia.ForumThread(language, "sticky", 3);
 		}
 		else
 		{
@@ -269,7 +269,7 @@ public class RenreViaManager : MonoBehaviour
 		if (!www.isError)
 		{
 			Texture2D texture = ((DownloadHandlerTexture)www.downloadHandler).texture;
-			Rect rect = new Rect(0f, 0f, (float)texture.width, (float)texture.height);
+			Rect rect = new Rect(0f, 0f, texture.width, texture.height);
 			this._imageLoading[1].SetActive(false);
 			this._eventImg.gameObject.SetActive(true);
 			this._eventImg.sprite = Sprite.Create(texture, rect, new Vector2(0f, 0f));
@@ -363,10 +363,10 @@ public class RenreViaManager : MonoBehaviour
 		this._popUpManager._loadingPopUp.SetActive(false);
 		if (dic["status"].Equals(ResultType.SUCCESS))
 		{
-			string text = dic["item_code"].ToString();
-			int num = int.Parse(dic["item_count"].ToString());
+			string itemCode = dic["item_code"].ToString();
+			int itemCount = int.Parse(dic["item_count"].ToString());
 			this._couponInputField.text = string.Empty;
-			this.PostboxItemSend(text, num, 99, default(string));
+			this.PostboxItemSend(itemCode, itemCount, 99, default(string));
 		}
 		else if (dic["status"].Equals(ResultType.INTERNET))
 		{
@@ -433,128 +433,127 @@ public class RenreViaManager : MonoBehaviour
 		this._popUpManager._loadingPopUp.SetActive(false);
 		if (dic["status"].Equals(ResultType.SUCCESS))
 		{
-			foreach (object obj in this._mailTr.transform)
+			foreach (Transform child in this._mailTr.transform)
 			{
-				UnityEngine.Object.Destroy(((Transform)obj).gameObject);
+				UnityEngine.Object.Destroy(child.gameObject);
 			}
-			int num = 0;
+			int mailCount = 0;
 			if (dic.ContainsKey("item"))
 			{
-				foreach (object obj2 in ((ArrayList)dic["item"]))
+				foreach (object item in (ArrayList)dic["item"])
 				{
-					Dictionary<string, object> dictionary = (Dictionary<string, object>)obj2;
-					string text = dictionary["item_code"].ToString();
-					GameObject gameObject = null;
-					string text2 = text;
-					switch (text2)
+					Dictionary<string, object> dictionary = (Dictionary<string, object>)item;
+					string itemCode = dictionary["item_code"].ToString();
+					GameObject mailObject = null;
+					switch (itemCode)
 					{
 					case "GOLD_X3":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[0], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[0], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "SPEED_X3":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[1], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[1], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "CRAFT_X3":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[2], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[2], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "GOLD_X2":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[3], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[3], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "SPEED_X2":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[4], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[4], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "CRAFT_X2":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._buffMail[5], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._buffMail[5], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "GOLD":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._coinMail, base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._coinMail, base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "GEM":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._diaMail, base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._diaMail, base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "STARTERPACK":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._packMail[0], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._packMail[0], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "MASTERPACK":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._packMail[1], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._packMail[1], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "VIP30":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._packMail[2], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._packMail[2], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "MONKEYPACK":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._packMail[3], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._packMail[3], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "STORK":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._storkMail, base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._storkMail, base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "NOADS":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._noAdsMail, base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._noAdsMail, base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "WP":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[0], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[0], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "SD":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[1], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[1], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "HM":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[2], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[2], base.transform.position, Quaternion.identity);
 						break;
 					}
 					case "PT":
 					{
-						gameObject = (UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[3], base.transform.position, Quaternion.identity) as GameObject);
+						mailObject = UnityEngine.Object.Instantiate<GameObject>(this._goblinMail[3], base.transform.position, Quaternion.identity);
 						break;
 					}
 					default:
 						this._popUpManager.FailPopUp(4);
 						continue;
 					}
-					gameObject.transform.SetParent(this._mailTr);
-					RectTransform component = gameObject.GetComponent<RectTransform>();
-					component.localScale = new Vector2(1f, 1f);
-					gameObject.SetActive(true);
-					Mail component2 = gameObject.GetComponent<Mail>();
-					float num2 = float.Parse(dictionary["expire_sec"].ToString());
-					double num3 = double.Parse(dictionary["item_count"].ToString());
-					component2.Init(this, dictionary["uid"].ToString(), num3, num2, dictionary["message"].ToString());
-					num++;
+					mailObject.transform.SetParent(this._mailTr);
+					RectTransform rectTransform = mailObject.GetComponent<RectTransform>();
+					rectTransform.localScale = new Vector2(1f, 1f);
+					mailObject.SetActive(true);
+					Mail mail = mailObject.GetComponent<Mail>();
+					float expireSec = float.Parse(dictionary["expire_sec"].ToString());
+					double itemCount = double.Parse(dictionary["item_count"].ToString());
+					mail.Init(this, dictionary["uid"].ToString(), itemCount, expireSec, dictionary["message"].ToString());
+					mailCount++;
 				}
-				this._rectOffset.MailCount(num);
+				this._rectOffset.MailCount(mailCount);
 			}
-			if (num.Equals(0))
+			if (mailCount.Equals(0))
 			{
 				this._gameManager._markOn[1] = false;
 				this._gameManager.CheckMark();
@@ -636,8 +635,7 @@ public class RenreViaManager : MonoBehaviour
 
 	private void Reward(string code, double count)
 	{
-		string text = code;
-		switch (text)
+		switch (code)
 		{
 		case "GOLD_X3":
 			this._shopBuff[1].MailUpgrade(count);
@@ -704,12 +702,12 @@ public class RenreViaManager : MonoBehaviour
 
 	private void StartObjPool(int typeNum, int lv)
 	{
-		Vector2 vector = new Vector2(UnityEngine.Random.Range(this._gameManager._makeHammerXpos[0], this._gameManager._makeHammerXpos[1]), UnityEngine.Random.Range(this._gameManager._makeHammerYpos[0], this._gameManager._makeHammerYpos[1]));
-		GameObject @object = CObjectPool.current.GetObject(this._gameManager._goblineBagPrefab);
-		@object.GetComponent<MouseEventGobline>()._tearLevel = lv;
-		@object.transform.position = vector;
-		@object.transform.parent = this._gameManager._tapForder[typeNum].transform;
-		@object.SetActive(true);
+		Vector2 pos = new Vector2(UnityEngine.Random.Range(this._gameManager._makeHammerXpos[0], this._gameManager._makeHammerXpos[1]), UnityEngine.Random.Range(this._gameManager._makeHammerYpos[0], this._gameManager._makeHammerYpos[1]));
+		GameObject bag = CObjectPool.current.GetObject(this._gameManager._goblineBagPrefab);
+		bag.GetComponent<MouseEventGobline>()._tearLevel = lv;
+		bag.transform.position = pos;
+		bag.transform.parent = this._gameManager._tapForder[typeNum].transform;
+		bag.SetActive(true);
 	}
 
 	private IEnumerator VipCoroutine()
@@ -840,18 +838,18 @@ public class RenreViaManager : MonoBehaviour
 						this._gameManager.ClickMainBtn(8);
 						if (dic.ContainsKey("order"))
 						{
-							ArrayList arrayList = (ArrayList)dic["order"];
-							ArrayList arrayList2 = new ArrayList();
-							ArrayList arrayList3 = new ArrayList();
-							if (arrayList.Count > 0)
+							ArrayList order = (ArrayList)dic["order"];
+							ArrayList nicknames = new ArrayList();
+							ArrayList playerData = new ArrayList();
+							if (order.Count > 0)
 							{
-								foreach (object obj in arrayList)
+								foreach (object rank in order)
 								{
-									Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
-									arrayList2.Add(dictionary["nickname"].ToString());
-									arrayList3.Add(dictionary["player_data"].ToString());
+									Dictionary<string, object> dictionary = (Dictionary<string, object>)rank;
+									nicknames.Add(dictionary["nickname"].ToString());
+									playerData.Add(dictionary["player_data"].ToString());
 								}
-								this._rankingManager.RankingView(arrayList2, arrayList3, arrayList.Count);
+								this._rankingManager.RankingView(nicknames, playerData, order.Count);
 							}
 						}
 					}
@@ -906,9 +904,9 @@ public class RenreViaManager : MonoBehaviour
 		this._popUpManager._savePopUp.SetActive(true);
 		this._evdeLia.SetInfo(this.gameUUID, this.gameNickname, this.versionCode);
 		this._saveLoadData.EndTimeSave();
-		string text = this.JsonSave();
+		string json = this.JsonSave();
 		this._evdeLiaHandler.OnStorageDelegate = new global::EvdeLia.EvdeLiaDelegate(this.OnStorageSave);
-		this._evdeLia.StorageSave(this.userID, text, false);
+		this._evdeLia.StorageSave(this.userID, json, false);
 	}
 
 	private void OnStorageSave(Dictionary<string, object> dic)
@@ -940,8 +938,7 @@ public class RenreViaManager : MonoBehaviour
 
 	private void StorageLoadCheck(string data)
 	{
-		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic = JsonReader.Deserialize<Dictionary<string, string>>(data);
+		Dictionary<string, string> dic = JsonReader.Deserialize<Dictionary<string, string>>(data);
 		this._saveLoadData.DeleteAll();
 		if (dic.ContainsKey("UUID"))
 		{
