@@ -16,20 +16,20 @@ class UpPetSort : IComparer<GameObject>                 //내림차순 정렬
 {
     public int Compare(GameObject _objA, GameObject _objB)
     {
-        int tmp_1 = _objA.GetComponent<Pet>()._tearLevel;
-        int tmp_2 = _objB.GetComponent<Pet>()._tearLevel;
+        int tierA = _objA.GetComponent<Pet>()._tearLevel;
+        int tierB = _objB.GetComponent<Pet>()._tearLevel;
 
-        return -tmp_1.CompareTo(tmp_2);
+        return -tierA.CompareTo(tierB);
     }
 }
 class FieldPetSort : IComparer<GameObject>
 {
     public int Compare(GameObject _objA, GameObject _objB)
     {
-        int tmp_1 = _objA.GetComponent<MouseEventEquip>()._tearLevel;
-        int tmp_2 = _objB.GetComponent<MouseEventEquip>()._tearLevel;
+        int tierA = _objA.GetComponent<MouseEventEquip>()._tearLevel;
+        int tierB = _objB.GetComponent<MouseEventEquip>()._tearLevel;
 
-        return -tmp_1.CompareTo(tmp_2);
+        return -tierA.CompareTo(tierB);
     }
 }
 
@@ -108,24 +108,24 @@ public class EquipPet : EquipWeapon
         fieldPetList.Sort(new FieldPetSort());
 
         //현재 필드에 있는 pet 갯수
-        int count_1 = fieldPetList.Count;
+        int petCount = fieldPetList.Count;
 
         //펫을 넣을 수 있는 최대 마리보다 크면 최대 마리로 바꿔줌.
-        if (count_1 > _maxPutPetNum)
-            count_1 = _maxPutPetNum;
+        if (petCount > _maxPutPetNum)
+            petCount = _maxPutPetNum;
 
-        int count_2;
+        int compareCount;
         int correct = 0;
 
         //편성 펫수와 필드 펫수 중 작은 값
-        if (count_1 < upPetList.Count)
-            count_2 = count_1;
+        if (petCount < upPetList.Count)
+            compareCount = petCount;
         else
-            count_2 = upPetList.Count;
+            compareCount = upPetList.Count;
 
         // Both lists are sorted descending, so this counts how many leading positions already
         // match by tier.
-        for (int i = 0; i < count_2; i++)
+        for (int i = 0; i < compareCount; i++)
         {
             if (upPetList[i].GetComponent<Pet>()._tearLevel.Equals(fieldPetList[i].GetComponent<MouseEventEquip>()._tearLevel))
                 correct++;
@@ -134,9 +134,9 @@ public class EquipPet : EquipWeapon
         // For example, field tiers 5,4,4,2 with a cap of 3 call for 3 pets. Placed pets 5,4,3
         // match only 2, so all are rebuilt as 5,4,4; placed pets 5,4,4 match 3, and nothing
         // changes.
-        if (correct != count_1)
+        if (correct != petCount)
         {
-            GameObject[] newPets = new GameObject[count_1];
+            GameObject[] newPets = new GameObject[petCount];
 
             // The counters restart so slots fill from index 0; each slot array must hold as many
             // pets of its kind as the cap allows.
@@ -146,7 +146,7 @@ public class EquipPet : EquipWeapon
                 EquipObjectPool.current.PoolObject(upPetList[i].gameObject);               //편성 펫 리스트를 오브젝트 풀링
             }
 
-            for (int i = 0; i < count_1; i++)                                          //펫을 필드 수만큼 생성
+            for (int i = 0; i < petCount; i++)                                          //펫을 필드 수만큼 생성
             {
                 int tear = fieldPetList[i].GetComponent<MouseEventEquip>()._tearLevel;
                 // A field tier of n spawns _pets[n-1], the same indexing as _objects.
@@ -250,8 +250,8 @@ public class EquipPet : EquipWeapon
         _pet.transform.position = _petGroundPos[0].position;
         _pet.transform.parent = _petForder;
         _pet.transform.localScale = _objScalePet;
-        Pet _pet_1 = _pet.GetComponent<Pet>();
-        _pet_1._posNum = 1;
+        Pet pet = _pet.GetComponent<Pet>();
+        pet._posNum = 1;
         _pet.SetActive(true);
     }
     protected override void LoadEquip(ES2Data es2data)

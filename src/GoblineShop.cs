@@ -77,12 +77,12 @@ public class GoblineShop : MonoBehaviour
         }
     }
 
-    public void GoblineItems(bool diaItem, bool num1, int typeNum)
+    public void GoblineItems(bool diaItem, bool useTypeNum, int typeNum)
     {
-        // A random type from 0 to 3 is drawn first; num1 replaces it with the caller's type.
+        // A random type from 0 to 3 is drawn first; useTypeNum replaces it with the caller's type.
         _typeNum = UnityEngine.Random.Range(0, 4);
 
-        if(num1)
+        if(useTypeNum)
         {
             _typeNum = typeNum;
         }

@@ -162,15 +162,15 @@ public class SaveLoadData : MonoBehaviour {
 		if (es2data.TagExists("ET")) {
 			getTime = es2data.Load<string>("ET");
 
-			System.DateTime temp1 = System.Convert.ToDateTime(getTime);
-			tDelta =  (float)(UnbiasedTime.Instance.Now() - temp1).TotalSeconds;
+			System.DateTime endTime = System.Convert.ToDateTime(getTime);
+			tDelta =  (float)(UnbiasedTime.Instance.Now() - endTime).TotalSeconds;
 			tDelta = Mathf.Round(tDelta);
 		}
 
 		if(tDelta > 86400) { //24시간으로 제한
-			tDelta = (float)86400;
+			tDelta = 86400f;
 		} else if(tDelta < 0) {
-			tDelta = (float)0;
+			tDelta = 0f;
 		}
 
 		return tDelta;

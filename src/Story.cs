@@ -38,16 +38,16 @@ public class Story : MonoBehaviour
         }
     }
 
-    private void CheckSound(bool bool1, bool bool2)
+    private void CheckSound(bool musicOn, bool storyMusicOn)
     {
         if (!_optionManager._xBtnOn[0])
         {
-            _optionManager._music[0].SetActive(bool1);
-            _storyMusic.SetActive(bool2);
+            _optionManager._music[0].SetActive(musicOn);
+            _storyMusic.SetActive(storyMusicOn);
         }
         if (!_optionManager._xBtnOn[1])
         {
-            _optionManager._music[1].SetActive(bool1);
+            _optionManager._music[1].SetActive(musicOn);
         }
     }
 

@@ -151,10 +151,10 @@ public class Upgrade_Auto : WarriorUpgrade
 			_curLevelText.text = _curLevel.ToString();
 			CheckMaxLevel();
 
-            string ss = _saveName + _saveNum + "Auto";
-            if (es2data.TagExists(ss))
+            string autoTag = _saveName + _saveNum + "Auto";
+            if (es2data.TagExists(autoTag))
             {
-                bool on = es2data.Load<bool>(ss);
+                bool on = es2data.Load<bool>(autoTag);
 
                 if(on == true)
                 {
