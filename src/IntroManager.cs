@@ -101,7 +101,7 @@ public class IntroManager : MonoBehaviour
                 if (success)
                 {
                     _nickName = Social.localUser.userName;
-                    ES2.Save((Social.localUser).id, _saveFileName + "StID");
+                    ES2.Save(Social.localUser.id, _saveFileName + "StID");
                 }
                 else
                 {
@@ -121,7 +121,7 @@ public class IntroManager : MonoBehaviour
                 if (success && _nickName.Equals("Guest"))
                 {
                     _nickName = Social.localUser.userName;
-                    ES2.Save((Social.localUser).id, _saveFileName + "StID");
+                    ES2.Save(Social.localUser.id, _saveFileName + "StID");
                     ES2.Save(_nickName, _saveFileName + "NickName");
                 }
             }

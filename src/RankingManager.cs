@@ -89,7 +89,7 @@ public class RankingManager : MonoBehaviour {
 	/// with num 6 gives 30^6 = 729,000,000, while chapter 0 adds its stage number unweighted.
 	/// </summary>
 	double RootCalculate(int stage, int num) {
-		double rootNum = System.Math.Pow((double)(stage * 10), num);
+		double rootNum = System.Math.Pow(stage * 10, num);
 
 		return rootNum;
 	}
@@ -182,8 +182,7 @@ public class RankingManager : MonoBehaviour {
 			//유저 데이터, 챕터, 스테이지, 캐릭터아이디
 			string data = string.Format("{0}",userData[i].ToString());
 
-			Dictionary<string,string> dic = new Dictionary<string, string>();
-			dic = JsonFx.Json.JsonReader.Deserialize<Dictionary<string,string>>(data);
+			Dictionary<string,string> dic = JsonFx.Json.JsonReader.Deserialize<Dictionary<string,string>>(data);
 
 			_rankInfo[i]._nickNameText.text = rankNickName[i].ToString();
 

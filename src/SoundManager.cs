@@ -43,11 +43,11 @@ public class SoundManager : MonoBehaviour {
 		// Faster movement raises the pitch: 200 and above gives 1.3, 100 up to 200 gives 1.15, and
 		// anything slower gives 1.03; nothing plays while _fx is inactive.
 		if (speed >= 200) {
-			_moveAudioSource.pitch = (float)1.3;
+			_moveAudioSource.pitch = 1.3f;
 		} else if (speed >= 100) {
-			_moveAudioSource.pitch = (float)1.15;
+			_moveAudioSource.pitch = 1.15f;
 		} else {
-			_moveAudioSource.pitch = (float)1.03;
+			_moveAudioSource.pitch = 1.03f;
 		}
 	}
 

@@ -9,8 +9,7 @@ public class Upgrade_MaxPut : WarriorUpgrade_MakeMax
 
 	protected override void PriceCalculate()
 	{
-		double oo = System.Math.Pow(10, (double)_curLevel);
-		_price = System.Math.Round(10 * oo);
+		_price = System.Math.Round(10 * System.Math.Pow(10, _curLevel));
 	}
 
 	protected override void Upgrade(bool load)

@@ -22,8 +22,7 @@ public class WarriorUpgrade_DoubleMake : WarriorUpgrade_MakeTime
 
     protected override void PriceCalculate()
     {
-		double oo = System.Math.Pow(1.48, (double)_curLevel);
-		_price = System.Math.Round(10 * oo);
+		_price = System.Math.Round(10 * System.Math.Pow(1.48, _curLevel));
     }
 
 	protected override void Upgrade(bool load)

@@ -158,8 +158,7 @@ public class WarriorUpgrade_Level : WarriorUpgrade_MakeMax {
 
 	void CheckAchieve(int level){
 		if (Social.localUser.authenticated){
-			long lv = (long)level;
-			GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(lv, "LEADERBOARD_ID_PLACEHOLDER", null);			
+			GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(level, "LEADERBOARD_ID_PLACEHOLDER", null);			
 		}
 	}
 

@@ -28,8 +28,7 @@ public class WarriorUpgrade_MakeMax : WarriorUpgrade_Int
 
     protected override void PriceCalculate()
     {
-		double oo = System.Math.Pow(5.3, (double)_curLevel);
-		_price = System.Math.Round(10 * oo);
+		_price = System.Math.Round(10 * System.Math.Pow(5.3, _curLevel));
     }
 
 	protected override void CheckColor(Color buyColor, Color notBuyColor)

@@ -4,8 +4,7 @@ public class WarriorUpgrade_MakeStar : WarriorUpgrade_MakeTime
 {
     protected override void PriceCalculate()
     {
-        double oo = System.Math.Pow(25, (double)_curLevel);
-        _price = System.Math.Round(10 * oo);
+        _price = System.Math.Round(10 * System.Math.Pow(25, _curLevel));
     }
 
     protected override void Upgrade(bool load)

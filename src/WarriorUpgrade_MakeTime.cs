@@ -91,8 +91,7 @@ public class WarriorUpgrade_MakeTime : WarriorUpgrade
 
     protected virtual void PriceCalculate()
     {
-        double oo = System.Math.Pow(1.688, (double)_curLevel);
-        _price = System.Math.Round(10 * oo);
+        _price = System.Math.Round(10 * System.Math.Pow(1.688, _curLevel));
     }
 
     protected override void CheckColor(Color buyColor, Color notBuyColor)
